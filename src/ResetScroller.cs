@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    /// <summary>
+    /// With everyFrame set, ResetPosition runs every update and holds the scroll view at its start.
+    /// </summary>
+    [ActionCategory("Tordevik")]
+    [Tooltip("Resets an NGUI Scroller.")]
+    public class ResetScroller : FsmStateAction
+    {
+        [UIHint(UIHint.FsmGameObject)]
+        [Tooltip("The object to Reset.")]
+        public FsmGameObject targetObject;
+
+        public bool everyFrame;
+
+        public override void Reset()
+        {
+            targetObject = null;
+            everyFrame = false;
+        }
+
+        public override void OnEnter()
+        {
+            moveScroler();
+            if (!everyFrame)
+            {
+                Finish();
+                return;
+            }
+        }
+
+        public override void OnUpdate()
+        {
+            moveScroler();
+        }
+
+        private void moveScroler()
+        {
+            targetObject.Value.GetComponent<UIScrollView>().ResetPosition();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using Zalsania.JSON;
+
+namespace Zalsania.JSON
+{
+	/// <summary>
+	/// Members take implicit values 0 to 5; reordering changes stored numbers.
+	/// </summary>
+	public enum JSONValueType
+	{
+		String,
+		Number,
+		Object,
+		Array,
+		Boolean,
+		Null
+		
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions {
+	[ActionCategory ("Ultimate Mobile")]
+    [Tooltip ("Get a Google oAuth Authorization Code.")]
+    public class getAuthorizationCode : FsmStateAction
+    {
+
+        public FsmString webClientAppID;
+        public FsmString AuthorizationCode;
+
+        [UIHint(UIHint.FsmEvent)]
+        [Tooltip("Send the following event on success.")]
+        public FsmEvent success;
+
+        public override void Reset()
+        {
+            webClientAppID = null;
+            AuthorizationCode = null;
+            success = null;
+        }
+
+        public override void OnEnter()
+        {
+
+            Debug.Log("Getting Code");
+
+            GooglePlayManager.ActionServerAuthCodeLoaded += ActionCodeLoaded;
+            SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.GetGamesServerAuthCode(webClientAppID.Value);
+
+            Finish();
+
+        }
+
+
+        void ActionCodeLoaded(GooglePlayResult result, string code)
+        {
+            Debug.Log("Got Code: " + code);
+            Debug.Log("Got Reslt Message: " + result.Message);
+            Debug.Log("Got Reslt Response: " + result.Response);
+            // The code is stored before success is sent so the next state can read it.
+            AuthorizationCode.Value = code;
+            Fsm.Event(success);
+        }
+    }
+}

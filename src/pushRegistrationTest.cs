@@ -1,0 +1,56 @@
+using UnityEngine;
+using SA.Common.Pattern;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory("Tordevik")]
+	[Tooltip("Diagnostic Action for Push IDs.")]
+	public class pushRegistrationTest : FsmStateAction
+	{
+
+		[UIHint(UIHint.FsmEvent)]
+		[Tooltip("Send the following event on Success.")]
+		public FsmEvent Success_Event;
+		[UIHint(UIHint.FsmEvent)]
+		[Tooltip("Send the following event on Failure.")]
+		public FsmEvent Failure_Event;
+		
+		[UIHint(UIHint.FsmBool)]
+		[Tooltip("Mail Device ID?")]
+		public FsmBool mailID;
+
+
+		public override void Reset()
+		{	
+			Success_Event = null;
+			Failure_Event = null;
+			mailID = false;
+		}
+
+		public override void OnEnter()
+		{
+			UM_NotificationController.OnPushIdLoadResult += OnPushIdLoaded;
+			
+			Singleton<UM_NotificationController>.Instance.RetrieveDevicePushId ();
+			Finish();
+
+		}
+
+
+		void OnPushIdLoaded(UM_PushRegistrationResult res) {
+			if(res.IsSucceeded) {
+				
+				Fsm.Event(Success_Event);
+				
+				if(mailID.Value){
+					UM_ShareUtility.SendMail("Device ID", res.deviceId, "developer@studio.example");
+				}
+				
+			} else {	
+				Fsm.Event(Failure_Event);
+			}
+		} 		
+
+
+	}
+}
