@@ -66,7 +66,8 @@ namespace HutongGames.PlayMaker.Actions
 				playerAlive = playerObject.GetComponent<PlayerData>().Alive;
 				currentTurn = playerObject.GetComponent<PlayerData>().CurrentTurn;
 				
-				if (playerAlive)
+				// A player below turn 2 is skipped, whatever the order of the list.
+				if (playerAlive && currentTurn >= 2)
 				{
 					// Reads each alive player's own "Tiles" list.
 					p      = GetArrayListProxyPointer(playerObject, "Tiles", true);
@@ -77,13 +78,6 @@ namespace HutongGames.PlayMaker.Actions
 				   if (p.arrayList.Count < 3)
 				   {
 				   	result.Value = false;
-				   }
-				   // Runs after the tile checks, so a player below turn 2 sets the result back to
-				   // true. A later alive player can still set it to false, so the order of the
-				   // list matters.
-				   if (currentTurn < 2)
-				   {
-				   	result.Value = true;
 				   }
 				}
 			}

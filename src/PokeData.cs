@@ -25,9 +25,9 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			string target = base64.encodeFull(myID.Value);
-			// There must be a "!" followed by at least 9 characters with a comma among them, or
-			// Substring throws ArgumentOutOfRangeException.
-			string change = waitDataIn.Value.Substring(waitDataIn.Value.IndexOf("!"), 9);
+			// The "!" field holds up to 8 characters after the "!", so the next 10 characters
+			// always reach its closing comma.
+			string change = waitDataIn.Value.Substring(waitDataIn.Value.IndexOf("!"), 10);
 			
 			change = change.Substring(0, change.IndexOf(","));
 

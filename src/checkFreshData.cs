@@ -191,6 +191,8 @@ namespace HutongGames.PlayMaker.Actions
 					}
 				}
 			}
+			
+			Finish();
 		}
 	}
 }

@@ -64,6 +64,8 @@ namespace HutongGames.PlayMaker.Actions
 				resultsIn.Value = true;
 				break;
 			}
+			
+			Finish();
 		}
 	}
 }

@@ -82,9 +82,9 @@ namespace HutongGames.PlayMaker.Actions
                 dataStrings[1] = "1" + dataStrings[1].Substring(1, 2);
             }
             myPlayers -= 1;
-            // The header is rebuilt as its first two characters plus the new count, so any fourth
-            // character is not carried over.
-            dataStrings[1] = dataStrings[1].Substring(0, 2) + myPlayers.ToString();
+            // The header is rebuilt as its first two characters, the new count and the next
+            // player, who is the recipient at its new index.
+            dataStrings[1] = dataStrings[1].Substring(0, 2) + myPlayers.ToString() + (playerIndex.Value < myPlayers ? playerIndex.Value : 0).ToString();
             dataStrings.RemoveAt(2 + playerIndex.Value);
 
             StringBuilder newDataString = new StringBuilder(dataStrings[0]);

@@ -1,0 +1,4 @@
+namespace Tordevik.Tsuro
+{
+	public enum AIType { None, Easy, Medium, Hard }
+}

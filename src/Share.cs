@@ -1,0 +1,1 @@
+public enum Share { Facebook, Twitter, Media }

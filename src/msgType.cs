@@ -1,0 +1,1 @@
+public enum msgType { invite, turn, victory, poke, elimination }

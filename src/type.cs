@@ -1,0 +1,1 @@
+public enum type { invite, turn, pass, elimination, victory }
