@@ -92,7 +92,7 @@ namespace HutongGames.PlayMaker.Actions
 			StringBuilder tileString = new StringBuilder(string.Empty);
 
 			// Each player's Tiles count is encoded and joined with no separator, in Players list
-			// order.
+			// order, behind the "!" that marks the field.
 			SetUpArrayListProxyPointer(gameManager.Value,"Players");
 			for (i = 0 ; i < proxy.arrayList.Count ; i++) {
 				PlayerData player = (proxy.arrayList[i] as GameObject).GetComponent<PlayerData>();
@@ -100,7 +100,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			i = 0;
 
-			string sendTileString = tileString.ToString();
+			string sendTileString = "!" + tileString.ToString();
 
 
 			//D A T A !
