@@ -49,6 +49,7 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.frameCount = 0;
 			HutongGames.PlayMaker.FsmVariables.GlobalVariables = new HutongGames.PlayMaker.FsmVariables();
+			Holoville.HOTween.HOTween.tweens.Clear();
 		}
 	}
 }

@@ -10,6 +10,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
+		public Color color = Color.white;
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
