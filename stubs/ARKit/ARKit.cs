@@ -26,7 +26,7 @@ namespace UnityEngine.XR.iOS
 		static readonly UnityARSessionNativeInterface session = new UnityARSessionNativeInterface();
 		public static UnityARSessionNativeInterface GetARSessionNativeInterface() { return session; }
 
-		public Matrix4x4 GetCameraProjection() { return new Matrix4x4(); }
+		public Matrix4x4 GetCameraProjection() { return Matrix4x4.identity; }
 
 		// The host's part: a camera frame with this ambient light, as the device would send it.
 		public static void RaiseFrame(float ambientIntensity)
