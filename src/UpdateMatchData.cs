@@ -161,7 +161,7 @@ namespace HutongGames.PlayMaker.Actions
 								}
 								else	
 								{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									// For "auto" IDs the participant ID is the last three
 									// characters of the stored ID.
@@ -201,7 +201,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 							else	
 							{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									participantID = storedID.Substring(storedID.Length-3);
 									Debug.Log("Participant ID = " + participantID);
@@ -262,7 +262,7 @@ namespace HutongGames.PlayMaker.Actions
 								}
 								else	
 								{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									participantID = storedID.Substring(storedID.Length-3);
 									Debug.Log("Participant ID = " + participantID);
@@ -298,7 +298,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 							else	
 							{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									participantID = storedID.Substring(storedID.Length-3);
 									Debug.Log("Participant ID = " + participantID);
@@ -357,7 +357,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 							else	
 							{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									participantID = storedID.Substring(storedID.Length-3);
 									Debug.Log("Participant ID = " + participantID);
@@ -396,7 +396,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 							else	
 							{
-									var getID = storedID.Split('_');
+									var getID = storedID.Split(',');
 									participantID = getID[2];
 									participantID = storedID.Substring(storedID.Length-3);
 									Debug.Log("Participant ID = " + participantID);

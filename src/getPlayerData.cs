@@ -106,11 +106,11 @@ namespace HutongGames.PlayMaker.Actions
 					{
 						Debug.Log ("Player ID I = OK");
 					
-							// Unknown IDs become "auto,<gameID>,<id>". For example, gameID 42 and
-							// "-1" give "auto,42,-1", and getPlayerPic reads the third field as
-							// the participant ID.
+							// Unknown IDs become "auto,<gameID>,<participant ID>". For example, gameID
+							// 42 and participant p_2 give "auto,42,p_2", and getPlayerPic reads the
+							// third field as the participant ID.
 							if (data.playerID [i] == "-1" || data.playerID [i] == string.Empty || data.playerID [i] == null) {
-								proxy.arrayList.Add ("auto,"+data.gameID +","+ data.playerID [i]);
+								proxy.arrayList.Add ("auto,"+data.gameID +","+ data.currentMatch.Participants [i].Id);
 							} else {
 								
 								proxy.arrayList.Add (data.playerID [i]);

@@ -71,10 +71,7 @@ namespace Facebook.Unity
 				Graph.FailNextWith = null;
 			}
 			else result.RawResult = Json.Serialize(Answer(query, method));
-			if (callback == null) return;
-			Action reply = null;
-			reply = () => { Host.OnFrame -= reply; callback(result); };
-			Host.OnFrame += reply;
+			if (callback != null) Host.Later(() => callback(result));
 		}
 
 		static Dictionary<string, object> Answer(string query, HttpMethod method)

@@ -140,3 +140,6 @@ public class PlayMakerFSM : MonoBehaviour
 		return UnityEngine.Host.scene.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<PlayMakerFSM>()).ToArray();
 	}
 }
+
+// A namespace that src imports without using a member of it.
+namespace HutongGames.Utility { public static class StringUtils { } }

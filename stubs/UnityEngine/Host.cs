@@ -11,9 +11,13 @@ namespace UnityEngine
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		// Plug-ins that move things each frame (tweens) add themselves here.
 		public static event Action OnFrame;
+		static readonly List<Action> later = new List<Action>();
+
+		// A service stand-in's reply, delivered at the start of the next frame as a network reply would be.
+		internal static void Later(Action reply) { later.Add(reply); }
 
 		/// <summary>
-		/// One frame: time moves on by Time.deltaTime, then Start (once) and Update run on each
+		/// One frame: time moves on by Time.deltaTime, service replies arrive, then Start (once) and Update run on each
 		/// active and enabled MonoBehaviour, which also runs the PlayMaker states, then their
 		/// coroutines, the plug-ins, finished level loads, and last the deferred destroys.
 		/// </summary>
@@ -21,6 +25,9 @@ namespace UnityEngine
 		{
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
+			Action[] replies = later.ToArray();
+			later.Clear();
+			foreach (Action reply in replies) reply();
 			foreach (GameObject go in scene.ToArray())
 				foreach (Component c in go.components.ToArray())
 				{
@@ -41,8 +48,10 @@ namespace UnityEngine
 		/// <summary>An empty scene: no objects, no global variables, prefs or recorded calls, time at zero.</summary>
 		public static void NewScene()
 		{
+			foreach (GameObject go in scene.ToArray()) go.DestroyNow();
 			scene.Clear();
 			pendingDestroy.Clear();
+			later.Clear();
 			loads.Clear();
 			PlayerPrefs.prefs.Clear();
 			Application.openedURLs.Clear();
