@@ -255,19 +255,7 @@ public class GameDataTests : HostTest
 	[Fact]
 	public void BuildDataWritesTheSceneBackAsTheRecord()
 	{
-		scene.Inject(GameScene.Record());
-		GetGameData();
-		Run(scene.online, new initTiles { gameID = GameScene.GameID, GIP = false });
-		for (int i = 0; i < 2; i++)
-		{
-			Run(scene.online, new initHand { gameID = GameScene.GameID, GIP = false, playerObject = scene.players[i], playerIndex = i, hideMesh = false });
-			scene.players[i].GetComponent<PlayerData>().Tiles = Game.gameTilesPlayed[i];
-		}
-		GameScene.Proxy(scene.gameManager, "Placed Tiles").arrayList.AddRange(Tiles("Tile05", "Tile07", "Tile02"));
-		BuildData build = new BuildData { onlinePlayers = new FsmArray { Values = new object[] { "1001", "2002" } }, gameManager = scene.gameManager, gameBoard = new GameObject("Board"), gameID = GameScene.GameID, senderID = "2002", gameTurn = 3, winCondition = "Last", nextPlayer = 1, gameOver = false, requestData = new FsmString() };
-		build.gameBoard.Value.transform.position = GameScene.boardEnd;
-		Run(scene.online, build);
-		Assert.Equal(GameScene.GameID + ",3021,!21,HI23," + GameScene.Tiles() + ",20,01a,", build.requestData.Value);
+		Assert.Equal(GameScene.GameID + ",3021,!21,HI23," + GameScene.Tiles() + ",20,01a,", scene.LayOutAndBuild());
 	}
 
 	static PlayerData Seat(GameObject parent, string name, AIType ai, bool alive = true)

@@ -90,4 +90,24 @@ public class GameScene
 		online.EnterState(inject);
 		return inject;
 	}
+
+	// The recorded game laid out on the board as the game does it, then written back by BuildData.
+	public string LayOutAndBuild()
+	{
+		Inject(Record());
+		requestBank.request game = bank.requests[0];
+		HostTest.Run(online, new getGameData { gameID = GameID, GIP = false, startParent = starts, requestID = new FsmString(), senderID = new FsmString(), senderName = new FsmString(), senderPic = new FsmString(), gameWin = new FsmString(), gamePlayers = new FsmInt(), gameTurn = new FsmInt(), currentPlayerIndex = new FsmInt() },
+			new initTiles { gameID = GameID, GIP = false });
+		for (int i = 0; i < 2; i++)
+		{
+			HostTest.Run(online, new initHand { gameID = GameID, GIP = false, playerObject = players[i], playerIndex = i, hideMesh = false });
+			players[i].GetComponent<PlayerData>().Tiles = game.gameTilesPlayed[i];
+		}
+		foreach (string t in new[] { "Tile05", "Tile07", "Tile02" }) Proxy(gameManager, "Placed Tiles").arrayList.Add(tiles.transform.Find(t).gameObject);
+		GameObject board = new GameObject("Board");
+		board.transform.position = boardEnd;
+		BuildData build = new BuildData { onlinePlayers = new FsmArray { Values = new object[] { "1001", "2002" } }, gameManager = gameManager, gameBoard = board, gameID = GameID, senderID = "2002", gameTurn = 3, winCondition = "Last", nextPlayer = 1, gameOver = false, requestData = new FsmString() };
+		HostTest.Run(online, build);
+		return build.requestData.Value;
+	}
 }

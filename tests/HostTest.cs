@@ -13,7 +13,7 @@ public abstract class HostTest
 	protected static PlayMakerFSM Fsm(string name = "Owner") { return new GameObject(name).AddComponent<PlayMakerFSM>(); }
 
 	// Enters a state with the actions on the FSM and advances frames until it is left.
-	protected static PlayMakerFSM Run(PlayMakerFSM fsm, params FsmStateAction[] actions)
+	public static PlayMakerFSM Run(PlayMakerFSM fsm, params FsmStateAction[] actions)
 	{
 		fsm.EnterState(actions);
 		for (int i = 0; i < 1000 && fsm.StateActive; i++) Host.Frame();

@@ -17,8 +17,9 @@ public class UM_Player
 
 	public UM_Player(string playerId, string name) { PlayerId = playerId; Name = name; }
 
-	public void LoadSmallPhoto() { Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
-	public void LoadBigPhoto() { Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
+	// A picture the service does not hold never arrives.
+	public void LoadSmallPhoto() { if (ServerSmallPhoto != null) Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
+	public void LoadBigPhoto() { if (ServerBigPhoto != null) Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
 }
 
 public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceManager>

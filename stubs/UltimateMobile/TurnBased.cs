@@ -49,8 +49,9 @@ public class UM_TBM_Participant
 
 	public UM_TBM_Participant(string id, string playerId, string displayName) { Id = id; Playerid = playerId; DisplayName = displayName; }
 
-	public void LoadSmallPhoto() { Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
-	public void LoadBigPhoto() { Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
+	// A picture the service does not hold never arrives.
+	public void LoadSmallPhoto() { if (ServerSmallPhoto != null) Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
+	public void LoadBigPhoto() { if (ServerBigPhoto != null) Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
 }
 
 public class UM_TMB_ParticipantResult
