@@ -16,6 +16,7 @@ namespace HutongGames.PlayMaker
 	{
 		public string Value = "";
 		public static implicit operator FsmString(string value) { return new FsmString { Value = value }; }
+		public override string ToString() { return Value; }
 	}
 
 	public class FsmInt : NamedVariable

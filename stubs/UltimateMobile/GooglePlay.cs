@@ -71,3 +71,85 @@ public class GooglePlayTBM : SA.Common.Pattern.Singleton<GooglePlayTBM>
 
 	internal static void CancelMatchCreation() { Host.Later(() => { if (ActionMatchCreationCanceled != null) ActionMatchCreationCanceled(new AndroidActivityResult()); }); }
 }
+
+public enum GPBoardTimeSpan { ALL_TIME, WEEK, TODAY }
+public enum GPCollectionType { COLLECTION_PUBLIC, COLLECTION_SOCIAL }
+
+public class GooglePlayResult : Result
+{
+	public string Message { get { return IsSucceeded ? "OK" : Error.Message; } }
+	public string Response { get { return IsSucceeded ? "0" : Error.Code.ToString(); } }
+}
+
+public class GooglePlayerTemplate
+{
+	public string playerId, name, iconImageUrl, hiResImageUrl;
+}
+
+public class GPScore
+{
+	public long LongScore;
+	public int Rank;
+	public string PlayerId;
+}
+
+// One leaderboard as last loaded: scores by rank, from 1.
+public class GPLeaderBoard
+{
+	readonly System.Collections.Generic.List<GPScore> scores;
+	readonly string me;
+	internal GPLeaderBoard(System.Collections.Generic.List<GPScore> scores, string me) { this.scores = scores; this.me = me; }
+	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan span, GPCollectionType collection) { return scores.FirstOrDefault(s => s.PlayerId == me); }
+	public GPScore GetScore(int rank, GPBoardTimeSpan span, GPCollectionType collection) { return scores.FirstOrDefault(s => s.Rank == rank); }
+}
+
+/// <summary>
+/// Google Play's game services over the game service's store: the signed-in player's Google profile, other
+/// players' profiles, scores, and the auth code and token the service issues, all set by the host.
+/// </summary>
+public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
+{
+	public static event Action<GooglePlayResult> ActionScoresListLoaded;
+	public static event Action<GooglePlayResult, string> ActionServerAuthCodeLoaded;
+	public static event Action<string> ActionOAuthTokenLoaded;
+
+	public GooglePlayerTemplate player;
+	public string currentAccount = "";
+	public readonly System.Collections.Generic.List<GooglePlayerTemplate> Players = new System.Collections.Generic.List<GooglePlayerTemplate>();
+	// What the service issues; none means the request fails. Each token request's scopes are kept.
+	public string ServerAuthCode, OAuthToken;
+	public readonly System.Collections.Generic.List<string> TokenScopes = new System.Collections.Generic.List<string>();
+	readonly System.Collections.Generic.Dictionary<string, GPLeaderBoard> loaded = new System.Collections.Generic.Dictionary<string, GPLeaderBoard>();
+
+	public void LoadPlayerCenteredScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
+	{
+		UM_GameServiceManager service = UM_GameServiceManager.Instance;
+		service.LoadTopScores(leaderboardId, int.MaxValue, UM_TimeSpan.ALL_TIME, collection == GPCollectionType.COLLECTION_SOCIAL ? UM_CollectionType.SOCIAL : UM_CollectionType.PUBLIC);
+		Action<UM_LeaderboardResult> got = null;
+		got = r =>
+		{
+			UM_GameServiceManager.ActionScoresListLoaded -= got;
+			loaded[leaderboardId] = new GPLeaderBoard(r.Leaderboard.GetScoresList(UM_TimeSpan.ALL_TIME, UM_CollectionType.PUBLIC).Select(s => new GPScore { LongScore = s.LongScore, Rank = s.Rank, PlayerId = s.Player.PlayerId }).ToList(), service.Player.PlayerId);
+			if (ActionScoresListLoaded != null) ActionScoresListLoaded(new GooglePlayResult { Error = r.Error });
+		};
+		UM_GameServiceManager.ActionScoresListLoaded += got;
+	}
+
+	public GPLeaderBoard GetLeaderBoard(string leaderboardId) { GPLeaderBoard b; return loaded.TryGetValue(leaderboardId, out b) ? b : null; }
+
+	public GooglePlayerTemplate GetPlayerById(string playerId) { return Players.FirstOrDefault(p => p.playerId == playerId); }
+
+	public void GetGamesServerAuthCode(string clientId)
+	{
+		string code = ServerAuthCode;
+		GooglePlayResult result = new GooglePlayResult { Error = code == null ? new Error(4, "SIGN_IN_REQUIRED") : null };
+		Host.Later(() => { if (ActionServerAuthCodeLoaded != null) ActionServerAuthCodeLoaded(result, code); });
+	}
+
+	public void LoadToken(string accountName, string scopes)
+	{
+		TokenScopes.Add(scopes);
+		string token = OAuthToken;
+		Host.Later(() => { if (ActionOAuthTokenLoaded != null) ActionOAuthTokenLoaded(token); });
+	}
+}
