@@ -141,9 +141,9 @@ public class FoundationTests : HostTest
 	{
 		PlayMakerFSM manager = Fsm("Board");
 		manager.FsmName = "Game Manager";
-		manager.FsmVariables.FindFsmString("Win Condition").Value = "Last";
-		manager.FsmVariables.GetFsmInt("Player Count").Value = 3;
-		manager.FsmVariables.GetFsmBool("Online").Value = true;
+		manager.FsmVariables.Define<FsmString>("Win Condition").Value = "Last";
+		manager.FsmVariables.Define<FsmInt>("Player Count").Value = 3;
+		manager.FsmVariables.Define<FsmBool>("Online").Value = true;
 		DumpVariables dump = new DumpVariables { mainName = "Game Manager", debugString = new FsmString() };
 		Run(manager, dump);
 		Assert.Equal("Game Manager Variables<br>----------------<br>STRINGS<br>Win Condition = Last<br>INTEGERS<br>Player Count = 3<br>BOOLEANS<br>Online = True<br>----------------<br>", dump.debugString.Value);
@@ -219,10 +219,10 @@ public class FoundationTests : HostTest
 		Assert.True(glass.activeSelf);
 		glass.SetActive(false);
 		other.SetActive(false);
-		FsmVariables.GlobalVariables.GetFsmBool("DeviceIsShite").Value = true;
+		FsmVariables.GlobalVariables.Define<FsmBool>("DeviceIsShite").Value = true;
 		glass.SetActive(true);
 		Assert.False(glass.activeSelf);
-		FsmVariables.GlobalVariables.GetFsmBool("DeviceIsShite").Value = false;
+		FsmVariables.GlobalVariables.Define<FsmBool>("DeviceIsShite").Value = false;
 		other.SetActive(true);
 		Assert.True(other.activeSelf);
 		Assert.False(otherSwitcher.enabled);

@@ -20,9 +20,9 @@ public class GameScene
 		foreach (string c in new[] { "Black", "Blue", "Green", "Grey", "Orange", "Red", "White", "Yellow" })
 			new GameObject("Stone - " + c).transform.SetParent(stones.transform);
 		for (int i = 1; i <= 48; i++) new GameObject("StartGlow" + i.ToString("00")).transform.SetParent(starts.transform);
-		FsmVariables.GlobalVariables.FindFsmGameObject("Game Manager").Value = gameManager;
-		FsmVariables.GlobalVariables.FindFsmVector3("Board Offset").Value = new Vector3(1, 0, -2);
-		FsmVariables.GlobalVariables.FindFsmFloat("Grid Size").Value = 2;
+		FsmVariables.GlobalVariables.Define<FsmGameObject>("Game Manager").Value = gameManager;
+		FsmVariables.GlobalVariables.Define<FsmVector3>("Board Offset").Value = new Vector3(1, 0, -2);
+		FsmVariables.GlobalVariables.Define<FsmFloat>("Grid Size").Value = 2;
 		foreach (string list in new[] { "Tiles", "Players", "Placed Tiles" }) Proxy(gameManager, list);
 		for (int i = 0; i < 2; i++)
 		{

@@ -18,7 +18,7 @@ public class NativeMatchTests : HostTest
 		Matchmaker.LocalPlayerId = "1001";
 		scene = new GameScene();
 		native = scene.online.gameObject.AddComponent<NativeTurnbasedData>();
-		FsmVariables.GlobalVariables.FindFsmGameObject("Native TBM Manager").Value = scene.online.gameObject;
+		FsmVariables.GlobalVariables.Define<FsmGameObject>("Native TBM Manager").Value = scene.online.gameObject;
 		match = Matchmaker.CreateMatch("m1", new UM_TBM_Participant("p_1", "1001", "Ann"), new UM_TBM_Participant("p_2", "2002", "Bea"));
 		match.TurnParticipantId = "p_1";
 		native.currentMatch = match;
@@ -130,7 +130,7 @@ public class NativeMatchTests : HostTest
 	public void FinishingAMatchRanksAnAutomatchPlayerByItsParticipant()
 	{
 		match.Participants[1].Playerid = "-1";
-		FsmVariables.GlobalVariables.FindFsmString("Win Condition").Value = "Last";
+		FsmVariables.GlobalVariables.Define<FsmString>("Win Condition").Value = "Last";
 		PlayerData ann = scene.players[0].GetComponent<PlayerData>(), auto = scene.players[1].GetComponent<PlayerData>();
 		auto.PlayerID = "auto,m1,p_2";
 		auto.Alive = false;

@@ -25,7 +25,7 @@ public class PresentationTests : HostTest
 		p.Loops = loops;
 		p.Alive = true;
 		p.PlayerPath = new GameObject(name + " Path");
-		p.PlayerPath.AddComponent<PlayMakerFSM>().FsmVariables.GetFsmFloat("Length").Value = length;
+		p.PlayerPath.AddComponent<PlayMakerFSM>().FsmVariables.Define<FsmFloat>("Length").Value = length;
 		return p;
 	}
 
@@ -205,6 +205,7 @@ public class PresentationTests : HostTest
 			n.transform.position = new Vector3(node.Item2, 0, node.Item3);
 			PlayMakerFSM f = n.AddComponent<PlayMakerFSM>();
 			f.FsmName = node.Item1;
+			foreach (string owner in new[] { "Owner", "Owner01", "Owner02", "Owner03" }) f.FsmVariables.Define<FsmGameObject>(owner);
 			f.FsmVariables.GetFsmGameObject("Owner01").Value = player;
 		}
 		MoveLoops count = new MoveLoops { tileObject = tile, playerObject = player, pathObject = path, secondTile = false, loops = 0, freeLoops = 0, ownedLoops = 0 };
@@ -331,6 +332,7 @@ public class PresentationTests : HostTest
 	public void UpdateEliminationTabColoursTheText()
 	{
 		UILabel label = new GameObject("Tab").AddComponent<UILabel>();
+		FsmVariables.GlobalVariables.Define<FsmGameObject>("Localisation Manager");
 		Run(new UpdateEliminationTab { PlayerObject = Player("Bo", new Color(0, 0.5f, 1)).gameObject, labelObject = label.gameObject });
 		Assert.Equal("[0080FF]has been eliminated!", label.text);
 	}

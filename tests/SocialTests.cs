@@ -156,6 +156,7 @@ public class SocialTests : HostTest
 			push.Reset();
 			push.messageType = msgType.poke; push.gameID = "777"; push.myName = "Ann Lee"; push.myID = "1001"; push.targetIDs = "2002,3003";
 			push.debugText = new FsmString(); push.success = Ev("SENT"); push.failed = Ev("FAILED");
+			FsmVariables.GlobalVariables.Define<FsmString>("Global Debug Text");
 			PlayMakerFSM fsm = Run(scene.online, push);
 			Assert.Equal(new[] { "SENT" }, fsm.Events);
 			Assert.Equal("OK", push.debugText.Value);
@@ -199,6 +200,7 @@ public class SocialTests : HostTest
 		get.ScoreArray = "Scores"; get.AvatarURLArray = "Avatars"; get.NameArray = "Names";
 		get.successEvent = Ev("OK"); get.failureEvent = Ev("FAILED"); get.errorMessage = new FsmString(); get.errorCode = new FsmInt();
 		foreach (string list in new[] { "Scores", "Avatars", "Names" }) List(scene.online.gameObject, list);
+		FsmVariables.GlobalVariables.Define<FsmGameObject>("Localisation Manager");
 		Run(scene.online, get);
 		Assert.Equal(new object[] { 400, 300, 200 }, GameScene.Proxy(scene.online.gameObject, "Scores").arrayList.ToArray());
 		Assert.Equal(1, get.PlayerRef.Value);
@@ -258,6 +260,7 @@ public class SocialTests : HostTest
 		PlayerData p = Player("Ann", Color.red);
 		p.Tiles = 1;
 		GameObject panel = Tab("Label - Player", "Player Icon", "Player Photo");
+		FsmVariables.GlobalVariables.Define<FsmInt>("Turn Check");
 		UpdatePlayerTab tab = new UpdatePlayerTab { PlayerObject = p.gameObject, panelObject = panel, winCondition = "Last", gameMode = "Multiplayer" };
 		Run(tab);
 		Assert.Equal("[FF0000]Ann[-]\n[666666]Rename Player[-]", panel.transform.Find("Label - Player").GetComponent<UILabel>().text);
@@ -292,6 +295,9 @@ public class SocialTests : HostTest
 			game.FsmName = "Game Manager";
 			deal = dealer.AddComponent<PlayMakerFSM>();
 			deal.FsmName = "Tile Dealer";
+			foreach (string v in new[] { "Player Count", "Dead Player Count" }) game.FsmVariables.Define<FsmInt>(v);
+			foreach (string v in new[] { "Next Tile Index", "Players Left", "Dead Player Count" }) deal.FsmVariables.Define<FsmInt>(v);
+			deal.FsmVariables.Define<FsmGameObject>("Current Player");
 			Child(manager, "Players");
 			Child(manager, "Virtual Splines");
 			for (int i = 0; i < 5; i++) Child(tiles, "Tile0" + i);
@@ -330,8 +336,8 @@ public class SocialTests : HostTest
 	{
 		Board board = new Board();
 		board.front.transform.position = new Vector3(1, 2, 3);
-		board.game.FsmVariables.GetFsmInt("Player Count").Value = 2;
-		board.deal.FsmVariables.GetFsmInt("Next Tile Index").Value = 4;
+		board.game.FsmVariables.Define<FsmInt>("Player Count").Value = 2;
+		board.deal.FsmVariables.Define<FsmInt>("Next Tile Index").Value = 4;
 		List(board.manager, "Tiles", board.Tile(0), board.Tile(1), board.Tile(2), board.Tile(3));
 		List(board.manager, "Placed Tiles", board.Tile(2));
 		board.Tile(2).transform.position = new Vector3(5, 0, -50);
@@ -350,7 +356,7 @@ public class SocialTests : HostTest
 		seats[0].GetComponent<PlayerData>().PlayerPath = new GameObject("Player Spline 001");
 		seats[0].GetComponent<PlayerData>().PlayerPath.AddComponent<vSplinePos>().vPos = 0.25f;
 		List(board.manager, "Players", seats[0], seats[1]);
-		board.deal.FsmVariables.GetFsmGameObject("Current Player").Value = seats[1];
+		board.deal.FsmVariables.Define<FsmGameObject>("Current Player").Value = seats[1];
 		List(board.saves, "Split Splines", "Path001");
 		List(board.saves, "Split Points", 0.5f);
 		SaveGame save = board.Action<SaveGame>();

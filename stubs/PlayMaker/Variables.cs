@@ -105,8 +105,8 @@ namespace HutongGames.PlayMaker
 	}
 
 	/// <summary>
-	/// A name-keyed store. A variable asked for by a name it does not hold yet is created empty,
-	/// so the host sets a variable by asking for it and writing its Value.
+	/// A name-keyed store. As in PlayMaker, asking for a variable the store does not hold gives
+	/// null; the host declares the variables an FSM has with Define, as the editor would.
 	/// </summary>
 	public class FsmVariables
 	{
@@ -114,9 +114,12 @@ namespace HutongGames.PlayMaker
 
 		readonly List<NamedVariable> variables = new List<NamedVariable>();
 
-		T Get<T>(string name) where T : NamedVariable, new()
+		T Get<T>(string name) where T : NamedVariable { return variables.OfType<T>().FirstOrDefault(x => x.Name == name); }
+
+		/// <summary>The host's part: the variable of this name, declared if the store lacks it.</summary>
+		public T Define<T>(string name) where T : NamedVariable, new()
 		{
-			T v = variables.OfType<T>().FirstOrDefault(x => x.Name == name);
+			T v = Get<T>(name);
 			if (v == null) { v = new T { Name = name }; variables.Add(v); }
 			return v;
 		}
