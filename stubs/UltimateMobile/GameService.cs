@@ -73,7 +73,7 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 
 	Error Failure()
 	{
-		Error e = FailNextWith == null ? null : new Error(1, FailNextWith);
+		Error e = string.IsNullOrEmpty(FailNextWith) ? null : new Error(1, FailNextWith);
 		FailNextWith = null;
 		return e;
 	}

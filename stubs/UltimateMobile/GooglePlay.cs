@@ -142,7 +142,7 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
 	public void GetGamesServerAuthCode(string clientId)
 	{
 		string code = ServerAuthCode;
-		GooglePlayResult result = new GooglePlayResult { Error = code == null ? new Error(4, "SIGN_IN_REQUIRED") : null };
+		GooglePlayResult result = new GooglePlayResult { Error = string.IsNullOrEmpty(code) ? new Error(4, "SIGN_IN_REQUIRED") : null };
 		Host.Later(() => { if (ActionServerAuthCodeLoaded != null) ActionServerAuthCodeLoaded(result, code); });
 	}
 

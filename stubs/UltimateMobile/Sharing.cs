@@ -19,7 +19,7 @@ public class UM_NotificationController : SA.Common.Pattern.Singleton<UM_Notifica
 
 	public void RetrieveDevicePushId()
 	{
-		UM_PushRegistrationResult result = new UM_PushRegistrationResult { deviceId = DevicePushId, Error = DevicePushId == null ? new Error(1, "Push not available") : null };
+		UM_PushRegistrationResult result = new UM_PushRegistrationResult { deviceId = DevicePushId, Error = string.IsNullOrEmpty(DevicePushId) ? new Error(1, "Push not available") : null };
 		Host.Later(() => { if (OnPushIdLoadResult != null) OnPushIdLoadResult(result); });
 	}
 }

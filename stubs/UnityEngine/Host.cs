@@ -55,6 +55,7 @@ namespace UnityEngine
 			loads.Clear();
 			PlayerPrefs.prefs.Clear();
 			Application.openedURLs.Clear();
+			RenderTexture.active = null;
 			Time.time = 0;
 			Time.frameCount = 0;
 			HutongGames.PlayMaker.FsmVariables.GlobalVariables = new HutongGames.PlayMaker.FsmVariables();

@@ -80,13 +80,18 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 
-		// Copies from RenderTexture.active, or from the screen, which the stand-in keeps black.
+		// Copies from RenderTexture.active, or from the screen, which the stand-in keeps black, as is
+		// anything outside the source.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			RenderTexture src = RenderTexture.active;
 			for (int y = 0; y < (int)source.height && y + destY < height; y++)
 				for (int x = 0; x < (int)source.width && x + destX < width; x++)
-					pixels[(y + destY) * width + x + destX] = src == null ? Color.black : src.pixels[(y + (int)source.y) * src.width + x + (int)source.x];
+				{
+					int sx = x + (int)source.x, sy = y + (int)source.y;
+					bool inside = src != null && sx < src.width && sy < src.height;
+					pixels[(y + destY) * width + x + destX] = inside ? src.pixels[sy * src.width + sx] : Color.black;
+				}
 		}
 
 		public void Apply() { }
