@@ -9,7 +9,7 @@ using PlayFab.ClientModels;
 using UnityEngine;
 using Xunit;
 
-public class SocialTests : HostTest
+public class SocialTests : HostTest, IDisposable
 {
 	readonly GameScene scene;
 	readonly GameObject cleaner;
@@ -25,6 +25,8 @@ public class SocialTests : HostTest
 		List(cleaner, "Completed");
 		List(cleaner, "Active Games");
 	}
+
+	public void Dispose() { Directory.Delete(Application.persistentDataPath, true); }
 
 	static string Created(int day) { return "2026-12-" + day.ToString("00") + "T10:00:00+0000"; }
 	static FsmEvent Ev(string name) { return new FsmEvent(name); }
