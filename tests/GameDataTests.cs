@@ -69,18 +69,11 @@ public class GameDataTests : HostTest
 		Assert.Equal(new[] { "24602", "24601", "24601" }, scene.bank.requests.Select(r => r.requestID));
 	}
 
-	getGameData GetGameData(bool gip = false)
-	{
-		getGameData get = new getGameData { gameID = GameScene.GameID, GIP = gip, startParent = scene.starts, requestID = new FsmString(), senderID = new FsmString(), senderName = new FsmString(), senderPic = new FsmString(), gameWin = new FsmString(), gamePlayers = new FsmInt(), gameTurn = new FsmInt(), currentPlayerIndex = new FsmInt() };
-		Run(scene.online, get);
-		return get;
-	}
-
 	[Fact]
 	public void GetGameDataFillsTheListsOfTheGame()
 	{
 		scene.Inject(GameScene.Record());
-		getGameData get = GetGameData();
+		getGameData get = scene.GetGameData();
 		Assert.Equal(new object[] { "24601", "2002", "Bea", "Last", 2, 3, 1 }, new object[] { get.requestID.Value, get.senderID.Value, get.senderName.Value, get.gameWin.Value, get.gamePlayers.Value, get.gameTurn.Value, get.currentPlayerIndex.Value });
 		Assert.Equal("https://graph.facebook.com/2002/picture?type=square&height=200&width=200", get.senderPic.Value);
 		Assert.Equal(new object[] { "1001", "2002" }, Listed("Selected IDs"));
@@ -207,7 +200,7 @@ public class GameDataTests : HostTest
 	public void InitTilesLaysTheTilesWhereTheRecordPutsThem()
 	{
 		scene.Inject(GameScene.Record());
-		GetGameData();
+		scene.GetGameData();
 		Run(scene.online, new initTiles { gameID = GameScene.GameID, GIP = false });
 		Assert.Equal(new Vector3(31, 0, -58), Tile("Tile02").transform.position);
 		Assert.Equal(270f, Tile("Tile02").transform.eulerAngles.y, 3);
@@ -423,7 +416,7 @@ public class GameDataTests : HostTest
 		data.nextPlayerIndex = 1;
 		data.gameTurn = 3;
 		data.games.Add(new onlineGameData.game { gameID = "777", playerIDs = new System.Collections.Generic.List<string> { "1001", "2002" } });
-		GetGameData();
+		scene.GetGameData();
 		return data;
 	}
 

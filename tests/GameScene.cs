@@ -91,13 +91,21 @@ public class GameScene
 		return inject;
 	}
 
+	// getGameData run on the recorded game, filling the bank's and the game manager's lists.
+	public getGameData GetGameData(bool gip = false)
+	{
+		getGameData get = new getGameData { gameID = GameID, GIP = gip, startParent = starts, requestID = new FsmString(), senderID = new FsmString(), senderName = new FsmString(), senderPic = new FsmString(), gameWin = new FsmString(), gamePlayers = new FsmInt(), gameTurn = new FsmInt(), currentPlayerIndex = new FsmInt() };
+		HostTest.Run(online, get);
+		return get;
+	}
+
 	// The recorded game laid out on the board as the game does it, then written back by BuildData.
 	public string LayOutAndBuild()
 	{
 		Inject(Record());
 		requestBank.request game = bank.requests[0];
-		HostTest.Run(online, new getGameData { gameID = GameID, GIP = false, startParent = starts, requestID = new FsmString(), senderID = new FsmString(), senderName = new FsmString(), senderPic = new FsmString(), gameWin = new FsmString(), gamePlayers = new FsmInt(), gameTurn = new FsmInt(), currentPlayerIndex = new FsmInt() },
-			new initTiles { gameID = GameID, GIP = false });
+		GetGameData();
+		HostTest.Run(online, new initTiles { gameID = GameID, GIP = false });
 		for (int i = 0; i < 2; i++)
 		{
 			HostTest.Run(online, new initHand { gameID = GameID, GIP = false, playerObject = players[i], playerIndex = i, hideMesh = false });
