@@ -131,7 +131,7 @@ public class NativeMatchTests : HostTest
 	{
 		match.Participants[1].Playerid = "-1";
 		FsmVariables.GlobalVariables.Define<FsmString>("Win Condition").Value = "Last";
-		PlayerData ann = scene.players[0].GetComponent<PlayerData>(), auto = scene.players[1].GetComponent<PlayerData>();
+		PlayerData auto = scene.players[1].GetComponent<PlayerData>();
 		auto.PlayerID = "auto,m1,p_2";
 		auto.Alive = false;
 		PlayMakerFSM fsm = Run(scene.online, new UpdateMatchData { gameID = "m1", gameData = "done", finishMatch = true, automatch = false, nextPlayerIndex = 0, success = Ev("FINISHED"), fail = Ev("FAILED") });

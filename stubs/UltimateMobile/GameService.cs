@@ -13,19 +13,22 @@ public enum UM_CollectionType { PUBLIC, SOCIAL }
 
 public class UM_Result : Result { }
 
-public class UM_Player
+// What a player and a turn-based participant share: the pictures the service holds, handed over on the next frame
+// when loaded; a picture the service does not hold never arrives.
+public abstract class UM_PhotoHolder
 {
-	public string PlayerId, Name;
 	public Texture2D SmallPhoto, BigPhoto;
-	// The pictures the service holds for this player, handed over when loaded.
 	public Texture2D ServerSmallPhoto, ServerBigPhoto;
 	public event Action<Texture2D> SmallPhotoLoaded, BigPhotoLoaded;
 
-	public UM_Player(string playerId, string name) { PlayerId = playerId; Name = name; }
-
-	// A picture the service does not hold never arrives.
 	public void LoadSmallPhoto() { if (ServerSmallPhoto != null) Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
 	public void LoadBigPhoto() { if (ServerBigPhoto != null) Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
+}
+
+public class UM_Player : UM_PhotoHolder
+{
+	public string PlayerId, Name;
+	public UM_Player(string playerId, string name) { PlayerId = playerId; Name = name; }
 }
 
 public class UM_Score

@@ -37,21 +37,13 @@ public struct UM_TBM_Outcome
 
 public enum UM_TBM_MatchStatus { Active, Completed, Cancelled }
 
-public class UM_TBM_Participant
+public class UM_TBM_Participant : UM_PhotoHolder
 {
 	public string Id, Playerid, DisplayName;
 	public UM_TBM_ParticipantStatus Status = UM_TBM_ParticipantStatus.Joined;
 	public UM_TBM_Outcome Outcome = UM_TBM_Outcome.None;
-	public Texture2D SmallPhoto, BigPhoto;
-	// The pictures the service holds for this participant, handed over when loaded.
-	public Texture2D ServerSmallPhoto, ServerBigPhoto;
-	public event Action<Texture2D> SmallPhotoLoaded, BigPhotoLoaded;
 
 	public UM_TBM_Participant(string id, string playerId, string displayName) { Id = id; Playerid = playerId; DisplayName = displayName; }
-
-	// A picture the service does not hold never arrives.
-	public void LoadSmallPhoto() { if (ServerSmallPhoto != null) Host.Later(() => { SmallPhoto = ServerSmallPhoto; if (SmallPhotoLoaded != null) SmallPhotoLoaded(SmallPhoto); }); }
-	public void LoadBigPhoto() { if (ServerBigPhoto != null) Host.Later(() => { BigPhoto = ServerBigPhoto; if (BigPhotoLoaded != null) BigPhotoLoaded(BigPhoto); }); }
 }
 
 public class UM_TMB_ParticipantResult

@@ -129,9 +129,9 @@ namespace UnityEngine
 		{
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
 			if (!File.Exists(file)) return null;
-			byte[] png = File.ReadAllBytes(file);
-			Func<int, int> be = i => png[i] << 24 | png[i + 1] << 16 | png[i + 2] << 8 | png[i + 3];
-			return new Texture2D(be(16), be(20)) { name = Path.GetFileName(path) };
+			Texture2D texture = Texture2D.OfPng(File.ReadAllBytes(file));
+			texture.name = Path.GetFileName(path);
+			return texture;
 		}
 	}
 

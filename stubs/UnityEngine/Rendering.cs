@@ -77,6 +77,13 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
+		// A texture of the size a PNG's header gives; the image itself is not decoded.
+		internal static Texture2D OfPng(byte[] png)
+		{
+			Func<int, int> be = i => png[i] << 24 | png[i + 1] << 16 | png[i + 2] << 8 | png[i + 3];
+			return new Texture2D(be(16), be(20));
+		}
+
 		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 

@@ -44,8 +44,7 @@ namespace UnityEngine
 			get
 			{
 				bool png = bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G';
-				Func<int, int> be = i => bytes[i] << 24 | bytes[i + 1] << 16 | bytes[i + 2] << 8 | bytes[i + 3];
-				return png ? new Texture2D(be(16), be(20)) : new Texture2D(8, 8);
+				return png ? Texture2D.OfPng(bytes) : new Texture2D(8, 8);
 			}
 		}
 	}
