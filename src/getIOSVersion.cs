@@ -21,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			float v = -1;
 			string deviceOS = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			float.TryParse (deviceOS.Substring (0,3), out v); 
+			if (!float.TryParse (deviceOS.Substring (0,3), out v)) v = -1;
 
 			version.Value = v;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -252,11 +253,36 @@ public class FoundationTests : HostTest
 		Assert.Equal("Multi", multi.AddComponent<LoopNodeData>().NodeID);
 	}
 
+	// Adds one move through MoveAdd on the object's FSM.
 	static MoveBank Bank(GameObject go, GameObject tile, float angle, bool survive)
 	{
 		MoveBank bank = go.GetComponent<MoveBank>() ?? go.AddComponent<MoveBank>();
-		bank.moves.Add(new MoveBank.move(tile, angle, 10, 1, 0, 1, survive, 0, 0, false, 1, 2, 0.5f, 0, 0, 0, 0, 0));
+		Run(go.GetComponent<PlayMakerFSM>() ?? go.AddComponent<PlayMakerFSM>(), Move(tile, angle, 10, survive));
 		return bank;
+	}
+
+	static MoveAdd Move(GameObject tile, float angle, float length, bool survive)
+	{
+		return new MoveAdd { tile = tile, angle = angle, length = length, loops = 1, ownedLoops = 0, freeLoops = 1, survive = survive, opponentsMoved = 0, opponentsKilled = 0, threatened = false,
+			centreDistance = 1, opponentDistance = 2, surviveNext = 0.5f, threatenedNext = 0, movedNext = 0, killedNext = 0, loopsNext = 0, lengthNext = 0 };
+	}
+
+	[Fact]
+	public void AMoveBankStateClearsAddsSortsAndChecksMoves()
+	{
+		PlayMakerFSM fsm = Fsm("AI");
+		GameObject tile = new GameObject("Tile 07"), other = new GameObject("Tile 12");
+		Bank(fsm.gameObject, other, 0, true);
+		tile.transform.localEulerAngles = new Vector3(0, 90, 0);
+		MoveSort sort = new MoveSort { sortType = Tordevik.Tsuro.SortType.Length, lastMoveIndex = new FsmInt(), lastSafeMoveIndex = new FsmInt() };
+		MoveGet get = new MoveGet { moveIndex = 0, tile = new FsmGameObject(), angle = new FsmFloat() };
+		MoveCheck check = new MoveCheck { tileObject = tile, legal = new FsmBool() };
+		Run(fsm, new MoveClear(), Move(other, 180, 30, false), Move(tile, 270, 20, true), Move(tile, 90, 40, true), sort, get, check);
+		Assert.Equal(new[] { 90f, 270f, 180f }, fsm.GetComponent<MoveBank>().moves.Select(m => m.angle));
+		Assert.Equal(new[] { 2, 1 }, new[] { sort.lastMoveIndex.Value, sort.lastSafeMoveIndex.Value });
+		Assert.Equal(tile, get.tile.Value);
+		Assert.Equal(90f, get.angle.Value);
+		Assert.True(check.legal.Value);
 	}
 
 	[Fact]
@@ -417,6 +443,9 @@ public class FoundationTests : HostTest
 		SystemInfo.operatingSystem = "iPhone OS 12.1.4";
 		Run(version);
 		Assert.Equal(12f, version.version.Value);
+		SystemInfo.operatingSystem = "Android OS 8.1.0";
+		Run(version);
+		Assert.Equal(-1f, version.version.Value);
 	}
 
 	[Fact]
