@@ -99,8 +99,8 @@ namespace HutongGames.PlayMaker.Actions
 						if(zerroType) {
 							//We shouldn't get here...
 							check = false;
+							errorMessage.Value = "Data out of sync. :(";
 						}
-						errorMessage.Value = "Data out of sync. :(";
 					}
 				}
 			}

@@ -8,8 +8,8 @@ using SA.Common.Pattern;
 namespace HutongGames.PlayMaker.Actions
 {
 	/// <summary>
-	/// Ends the current match after another player declined. Every DECLINED participant is WON, and
-	/// every other one, the local player included, is FORFEIT.
+	/// Ends the current match after another player declined. Every DECLINED participant is FORFEIT,
+	/// and every other one, the local player included, is WON.
 	/// </summary>
 	[ActionCategory("Ultimate Mobile Multiplayer")]
 	[Tooltip("If another player has foreit the match, this will end it.")]
@@ -51,8 +51,8 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				UM_TMB_ParticipantResult participant;
 				
-				// Four participants with one DECLINED give one WON and three FORFEIT.
-				if(match.Participants[i].Status != UM_TBM_ParticipantStatus.DECLINED)
+				// Four participants with one DECLINED give one FORFEIT and three WON.
+				if(match.Participants[i].Status == UM_TBM_ParticipantStatus.DECLINED)
 				{
 					
 					participant = new UM_TMB_ParticipantResult(match.Participants[i].Id, UM_TBM_Outcome.FORFEIT);

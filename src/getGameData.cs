@@ -121,10 +121,10 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     proxy.arrayList.Add(null);
                 }
-                else
+                else if (!string.IsNullOrEmpty(myRequest.gameStartPoints[i]))
                 {
-                    // Each name must exist as a child of startParent, because Transform.Find
-                    // returns null otherwise and .gameObject then throws.
+                    // A seat with no start point yet is skipped; any other name must exist as a
+                    // child of startParent, because Transform.Find returns null otherwise.
                     GameObject newStart = thisStarts.Find(myRequest.gameStartPoints[i]).gameObject;
                     if (newStart != thisStarts.gameObject)
                         proxy.arrayList.Add(newStart);
@@ -142,7 +142,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     proxy.arrayList.Add(null);
                 }
-                else
+                else if (!string.IsNullOrEmpty(myRequest.gameStones[i]))
                 {
                     GameObject newStone = theStones.Find(myRequest.gameStones[i]).gameObject;
                     if (newStone != theStones.gameObject)

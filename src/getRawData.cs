@@ -64,6 +64,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			
 			// The string is passed through as stored, with no parsing here.
+			requestID.Value = thisRequest.requestID;
 			data.Value = thisRequest.data;
 		
 			

@@ -88,7 +88,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     proxy.arrayList.Add(null);
                 }
-                else
+                else if (!string.IsNullOrEmpty(thisRequest.gameStartPoints[loop]))
                 {
                     GameObject startOb = startGlowHolder.Find(thisRequest.gameStartPoints[loop]).gameObject;
 
@@ -117,7 +117,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     proxy.arrayList.Add(null);
                 }
-                else
+                else if (!string.IsNullOrEmpty(thisRequest.gameStones[loop]))
                 {
                     GameObject stoneOb = stoneParent.Find(thisRequest.gameStones[loop]).gameObject;
 

@@ -51,10 +51,10 @@ namespace HutongGames.PlayMaker.Actions
 		}
 
 		public void HandleActionMatchDataLoaded(GP_TBM_LoadMatchResult res) {
+			// Detached so later match loads do not run this action's handler again.
+			GooglePlayTBM.ActionMatchDataLoaded -= HandleActionMatchDataLoaded;
 			if(res.IsSucceeded) {
 				Debug.Log ("Google Play Match Data Received.");
-				// Detached so later match loads do not run this action's handler again.
-				GooglePlayTBM.ActionMatchDataLoaded -= HandleActionMatchDataLoaded;
 
 				//Get the number of free auto slots remaining and update PC:
 				int slotsRemain = res.Match.AvailableAutoMatchSlots;

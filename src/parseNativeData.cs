@@ -151,7 +151,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					proxy.arrayList.Add(null);
 				}
-				else
+				else if(!string.IsNullOrEmpty(newdata.gameStartPoints[i]))
 				{
 					GameObject tileTransform = glowP.Find(newdata.gameStartPoints[i]).gameObject;
 
@@ -182,7 +182,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					proxy.arrayList.Add(null);
 				}
-				else
+				else if(!string.IsNullOrEmpty(newdata.gameStones[i]))
 				{
 					GameObject tileTransform = stoneParent.Find(newdata.gameStones[i]).gameObject;
 

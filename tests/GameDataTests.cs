@@ -119,7 +119,7 @@ public class GameDataTests : HostTest
 		scene.Inject(GameScene.Record());
 		getRawData raw = new getRawData { gameID = GameScene.GameID, GIP = false, requestID = new FsmString(), data = new FsmString() };
 		Run(scene.online, raw);
-		Assert.Equal(GameScene.Record(), raw.data.Value);
+		Assert.Equal(new[] { "24601", GameScene.Record() }, new[] { raw.requestID.Value, raw.data.Value });
 	}
 
 	[Fact]
@@ -165,6 +165,17 @@ public class GameDataTests : HostTest
 		Assert.Equal(new object[] { null, scene.starts.transform.Find("StartGlow44").gameObject }, Listed("WM Start Points"));
 		Assert.Equal(new object[] { scene.stones.transform.Find("Stone - Blue").gameObject, null }, Listed("WM Stones"));
 		Assert.Equal("2002", get.senderID.Value);
+	}
+
+	[Fact]
+	public void ASeatWithNoStartPointOrStoneYetIsSkipped()
+	{
+		scene.Inject(GameScene.Record(stones: "H020"));
+		scene.GetGameData();
+		Run(scene.online, new getUpdatedStones { gameID = GameScene.GameID, GIP = false, startGlowObject = scene.starts, senderID = new FsmString(), gameTurn = new FsmInt() });
+		GameObject start = scene.starts.transform.Find("StartGlow43").gameObject, stone = scene.stones.transform.Find("Stone - Blue").gameObject;
+		Assert.Equal(new[] { new object[] { start }, new object[] { stone } }, new[] { Listed("Start Points"), Listed("Stones") });
+		Assert.Equal(new[] { new object[] { start }, new object[] { stone } }, new[] { Listed("WM Start Points"), Listed("WM Stones") });
 	}
 
 	[Fact]
@@ -232,7 +243,7 @@ public class GameDataTests : HostTest
 	}
 
 	[Theory]
-	[InlineData(true, "3021", "STORED,OK", "Data out of sync. :(")]
+	[InlineData(true, "3021", "STORED,OK", "")]
 	[InlineData(false, "3021", "STORED,BAD", "Player does not have 3 tiles. :(")]
 	[InlineData(false, "0021", "STORED,OK", "")]
 	public void CheckDataWantsThreeTilesInEachLiveHandAfterTheFirstTurns(bool secondHandFull, string header, string events, string message)

@@ -68,6 +68,16 @@ public class NativeMatchTests : HostTest
 	}
 
 	[Fact]
+	public void AnAutomatchWithAnOpenSeatAndAPlayerWithNoStoneYetIsDecoded()
+	{
+		match.Participants.Add(new UM_TBM_Participant("p_3", "3003", "Cy"));
+		native.gameData = "777,3041,!2100,HI002300," + GameScene.Tiles() + ",20,01a";
+		Assert.Equal(4, Parse().gamePlayers.Value);
+		Assert.Equal(new object[] { scene.starts.transform.Find("StartGlow43").gameObject, scene.starts.transform.Find("StartGlow44").gameObject }, Listed(scene.online.gameObject, "Start Points"));
+		Assert.Equal(new object[] { scene.stones.transform.Find("Stone - Blue").gameObject, scene.stones.transform.Find("Stone - Green").gameObject }, Listed(scene.online.gameObject, "Stones"));
+	}
+
+	[Fact]
 	public void FakeNativeDataDecodesItsSampleRecord()
 	{
 		fakeNativeData fake = new fakeNativeData();
@@ -120,7 +130,7 @@ public class NativeMatchTests : HostTest
 		Assert.Equal("Completed", state.matchState.Value);
 		match.Participants[1].Status = UM_TBM_ParticipantStatus.Declined;
 		Run(fsm, new ForfeitOutOfTurn { success = Ev("FORFEITED"), fail = Ev("FAILED") });
-		Assert.Equal(new[] { UM_TBM_Outcome.FORFEIT, UM_TBM_Outcome.WON }, match.Participants.Select(p => p.Outcome));
+		Assert.Equal(new[] { UM_TBM_Outcome.WON, UM_TBM_Outcome.FORFEIT }, match.Participants.Select(p => p.Outcome));
 		Matchmaker.FailNextWith = "Offline";
 		Run(fsm, new ForfeitCurrentMatch { success = Ev("FORFEITED"), fail = Ev("FAILED") });
 		Assert.Equal(new[] { "FORFEITED", "FORFEITED", "FAILED" }, fsm.Events);
@@ -148,13 +158,13 @@ public class NativeMatchTests : HostTest
 		match.AutoMatchSlots = 2;
 		PlayMakerFSM fsm = Run(scene.online, new UpdateMatchData { gameID = "m1", gameData = "turn", nextPlayerIndex = 2, automatch = true, finishMatch = false, success = Ev("SENT"), fail = Ev("FAILED") });
 		Assert.Equal("turn", Encoding.ASCII.GetString(match.Data));
+		Matchmaker.FailNextWith = "Offline";
+		Run(fsm, new handleAutoMatch { success = Ev("SEATED"), fail = Ev("FAILED") });
 		Run(fsm, new handleAutoMatch { success = Ev("SEATED"), fail = Ev("FAILED") });
 		Assert.Equal(4, native.players);
 		Assert.Equal(new[] { "1001", "2002", "automatch", "automatch" }, native.playerID.Take(4));
 		Assert.Equal(new[] { "Ann", "Bea", "Opponent", "Opponent" }, native.playerName.Take(4));
-		Matchmaker.FailNextWith = "Offline";
-		Run(fsm, new handleAutoMatch { success = Ev("SEATED"), fail = Ev("FAILED") });
-		Assert.Equal(new[] { "SENT", "SEATED", "FAILED" }, fsm.Events);
+		Assert.Equal(new[] { "SENT", "FAILED", "SEATED" }, fsm.Events);
 	}
 
 	[Fact]
@@ -212,7 +222,7 @@ public class NativeMatchTests : HostTest
 		countGames mine = new countGames { myTurnOnly = true, matches = new FsmInt(), invitations = new FsmInt() };
 		countGames all = new countGames { myTurnOnly = false, matches = new FsmInt(), invitations = new FsmInt() };
 		Run(mine, all);
-		Assert.Equal(new[] { 1, 1, 3, 1 }, new[] { mine.matches.Value, mine.invitations.Value, all.matches.Value, all.invitations.Value });
+		Assert.Equal(new[] { 1, 1, 2, 1 }, new[] { mine.matches.Value, mine.invitations.Value, all.matches.Value, all.invitations.Value });
 		Matchmaker.FailNextWith = "Offline";
 		Run(all);
 		Assert.Equal(new[] { 0, 0 }, new[] { all.matches.Value, all.invitations.Value });

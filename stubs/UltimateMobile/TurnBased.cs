@@ -153,7 +153,8 @@ namespace TBM
 
 		public static void LoadMatchesInfo()
 		{
-			UM_TBM_MatchesLoadResult result = new UM_TBM_MatchesLoadResult { Matches = Matches.ToList(), Invitations = Invitations.ToList() };
+			// Matches the local player has joined; a match still waiting as an invitation is listed only there.
+			UM_TBM_MatchesLoadResult result = new UM_TBM_MatchesLoadResult { Matches = Matches.Where(m => m.LocalParticipant != null && !Invitations.Any(i => i.Match == m)).ToList(), Invitations = Invitations.ToList() };
 			if (FailNextWith != null) { result = new UM_TBM_MatchesLoadResult { Error = new Error(1, FailNextWith) }; FailNextWith = null; }
 			Host.Later(() => { if (MatchesListLoadedEvent != null) MatchesListLoadedEvent(result); });
 		}
