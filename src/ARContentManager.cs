@@ -78,7 +78,7 @@ public class ARContentManager : MonoBehaviour {
 		float estimate = camera.lightData.arLightEstimate.ambientIntensity;
 		// An ambientIntensity of 1000 gives 0.5 + 0.25 = 0.75.
 		l.intensity = 0.5f + estimate/4000;
-		l.colorTemperature = camera.lightData.arLightEstimate.ambientIntensity;
+		l.colorTemperature = camera.lightData.arLightEstimate.ambientColorTemperature;
 	}
 
 	void OnDisable(){

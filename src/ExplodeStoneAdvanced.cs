@@ -101,9 +101,9 @@ namespace HutongGames.PlayMaker.Actions
 			parms.AutoKill(autoDestruct.Value);
 			// Without smoothing, HOTween's default ease applies.
 			if (smooth.Value) { parms.Ease(smoothtype); }            
-			// Passing the explosion object with the callback means each completion handles its own
-			// object, even if the action has been re-entered since.
-			parms.OnComplete(TweenDone, new object[] {cachedObject});
+			// Passing the explosion object and the stone with the callback means each completion
+			// handles its own objects, even if the action has been re-entered since.
+			parms.OnComplete(TweenDone, new object[] {cachedObject, targetObject.Value});
 			HOTween.To( cachedObject.GetComponent<AdvancedExplosion>(), duration.Value, parms );
 
 			// Finishes at once so the state can move on while the tween runs. The completion event
@@ -116,8 +116,7 @@ namespace HutongGames.PlayMaker.Actions
 			cachedObject = ((object[])data.parms)[0] as GameObject;
 			
 			if (autoDestroy.Value) { Object.Destroy(cachedObject); }
-			// Uses targetObject as it stands at completion time, not when the tween began.
-			if (reappear.Value) {  targetObject.Value.GetComponent<MeshRenderer>().enabled = true; }
+			if (reappear.Value) {  (((object[])data.parms)[1] as GameObject).GetComponent<MeshRenderer>().enabled = true; }
 
  			Fsm.Event(eventTarget, sendEvent);
 		}

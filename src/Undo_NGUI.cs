@@ -115,11 +115,9 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public void TweenDone(Holoville.HOTween.TweenEvent data)
         {
-            // The disable uses cachedObject as it stands before it is reassigned from the callback
-            // parameters below.
-            if (autoDisable.Value) cachedObject.SetActive(false);
-
             cachedObject = (data.parms as object[])[0] as GameObject;
+
+            if (autoDisable.Value) cachedObject.SetActive(false);
 
             Fsm.Event(eventTarget, sendEvent);
         }
@@ -262,9 +260,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public void TweenDone(Holoville.HOTween.TweenEvent data)
         {
-            if (autoDisable.Value) cachedObject.SetActive(false);
-
             cachedObject = (data.parms as object[])[0] as GameObject;
+
+            if (autoDisable.Value) cachedObject.SetActive(false);
 
             Fsm.Event(eventTarget, sendEvent);
         }

@@ -84,6 +84,7 @@ namespace HutongGames.PlayMaker.Actions
 
 					// Banker's rounding applies: 2.5 shows as 2.
 					text.Append(Math.Round(length, 0));
+					text.Append(" ");
 					text.Append(ScriptLocalization.Get("MPT8"));
 					text.Append("[-]");
 				break;

@@ -42,8 +42,8 @@ public class PresentationTests : HostTest
 		ar.mainLight = light; ar.reticle = new GameObject("Reticle").transform; ar.reticleAnchor = new GameObject("Anchor").transform;
 		ar.boardAnchor = board; ar.ARCamTracker = new GameObject("Tracker").transform; ar.ARCamera = cam; ar.contentCamera = content;
 		manager.SetActive(true);
-		UnityARSessionNativeInterface.RaiseFrame(2000);
-		Assert.Equal(new[] { 1f, 2000f }, new[] { l.intensity, l.colorTemperature });
+		UnityARSessionNativeInterface.RaiseFrame(2000, 5500);
+		Assert.Equal(new[] { 1f, 5500f }, new[] { l.intensity, l.colorTemperature });
 		cam.position = new Vector3(0.01f, 0, 0.02f);
 		Host.Frame();
 		Assert.Equal(new Vector3(1, 0, 2), content.localPosition);
@@ -51,7 +51,7 @@ public class PresentationTests : HostTest
 		Assert.Equal(Matrix4x4.identity, content.GetComponent<Camera>().projectionMatrix);
 		manager.SetActive(false);
 		Assert.Equal(new[] { 1f, 6570f }, new[] { l.intensity, l.colorTemperature });
-		UnityARSessionNativeInterface.RaiseFrame(4000);
+		UnityARSessionNativeInterface.RaiseFrame(4000, 3000);
 		Assert.Equal(1f, l.intensity);
 	}
 
@@ -75,7 +75,7 @@ public class PresentationTests : HostTest
 		Material fade = new Material { color = Color.black }, ftb = new Material();
 		GameObject fader = new GameObject("Fader"), ftbObject = new GameObject("FTB");
 		fader.AddComponent<MeshRenderer>().material = fade;
-		ftbObject.AddComponent<MeshRenderer>().material = ftb;
+		ftbObject.AddComponent<MeshRenderer>().sharedMaterial = ftb;
 		GameObject sound = new GameObject("Sound");
 		sound.AddComponent<AudioSource>();
 		BoxRoller roller = Child(intro, "Roller").AddComponent<BoxRoller>();
@@ -98,7 +98,7 @@ public class PresentationTests : HostTest
 		Assert.True(gameCamera.activeSelf && gameLight.activeSelf);
 		Frames(25);
 		Assert.True(intro == null);
-		Assert.True(ftb.color == new Color(0, 0, 0, 0));
+		Assert.True(ftbObject.GetComponent<Renderer>().material.color == new Color(0, 0, 0, 0));
 	}
 
 	[Fact]
@@ -112,7 +112,7 @@ public class PresentationTests : HostTest
 		Run(fsm, invite, pass, newcomer);
 		Assert.Equal("Ann has taken their turn. Your move!", invite.message.Value);
 		Assert.Equal("Ann has passed. Your move!", pass.message.Value);
-		Assert.Equal("XXX wants to play a game with you!", newcomer.message.Value);
+		Assert.Equal("A friend wants to play a game with you!", newcomer.message.Value);
 	}
 
 	[Fact]
@@ -146,9 +146,8 @@ public class PresentationTests : HostTest
 	[Fact]
 	public void ExplodeStoneAdvancedTweensTheExplosionThenCleansUp()
 	{
-		GameObject stone = new GameObject("Stone - Blue");
-		stone.AddComponent<MeshRenderer>();
-		stone.AddComponent<AdvancedExploder>();
+		GameObject stone = new GameObject("Stone - Blue"), next = new GameObject("Stone - Red");
+		foreach (GameObject s in new[] { stone, next }) { s.AddComponent<MeshRenderer>(); s.AddComponent<AdvancedExploder>(); }
 		ExplodeStoneAdvanced explode = new ExplodeStoneAdvanced { targetObject = stone, ID = "Boom", start = 0f, end = 2f, duration = 1f, delay = 0f, autoStart = true, smooth = false, autoDestruct = true, autoDestroy = true, reappear = true, sendEvent = new FsmEvent("DONE") };
 		PlayMakerFSM fsm = Run(explode);
 		AdvancedExplosion blast = GameObject.Find("Stone - Blue Explosion").GetComponent<AdvancedExplosion>();
@@ -156,10 +155,12 @@ public class PresentationTests : HostTest
 		Frames(5);
 		Assert.Equal(1.5f, blast.explosionTime, 3);
 		Assert.Empty(fsm.Events);
+		explode.targetObject = next;
+		Run(fsm, explode);
 		Frames(6);
 		Assert.Equal(new[] { "DONE" }, fsm.Events);
 		Assert.True(blast == null);
-		Assert.True(stone.GetComponent<MeshRenderer>().enabled);
+		Assert.Equal(new[] { true, false }, new[] { stone.GetComponent<MeshRenderer>().enabled, next.GetComponent<MeshRenderer>().enabled });
 	}
 
 	[Fact]
@@ -180,11 +181,12 @@ public class PresentationTests : HostTest
 		Screen.width = 64; Screen.height = 48;
 		UITexture target = new GameObject("Snapshot").AddComponent<UITexture>();
 		HamburgerScreen snapper = new GameObject("Camera").AddComponent<HamburgerScreen>();
+		snapper.gameObject.AddComponent<Camera>();
 		snapper.TextureObject = target.gameObject;
-		snapper.gameObject.SendMessage("OnPostRender", null);
+		Host.Frame();
 		Assert.Null(target.mainTexture);
 		snapper.snap = true;
-		snapper.gameObject.SendMessage("OnPostRender", null);
+		Host.Frame();
 		Assert.Equal(new[] { 64, 48 }, new[] { target.mainTexture.width, target.mainTexture.height });
 		Assert.False(snapper.snap);
 	}
@@ -236,7 +238,7 @@ public class PresentationTests : HostTest
 		Run(new NativeDeclineText { declinee = "Bo", labelObject = label.gameObject, midGame = true });
 		Assert.Equal("Bo has left the game.", label.text);
 		Run(new NativeDeclineText { declinee = "Cy", labelObject = label.gameObject, midGame = false });
-		Assert.Equal("Cy declined the game.", label.text);
+		Assert.Equal("[0082b3]Cy[-] declined the game.", label.text);
 	}
 
 	[Fact]
@@ -275,15 +277,17 @@ public class PresentationTests : HostTest
 	[Fact]
 	public void NGUIColourAndTextureTweensFadeThenDisable()
 	{
-		UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+		UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>(), next = new GameObject("Next").AddComponent<UISprite>();
 		UITexture texture = new GameObject("Texture").AddComponent<UITexture>();
 		NGUIColourTween fadeSprite = new NGUIColourTween { targetObject = sprite.gameObject, ID = "A", start = Color.white, end = Color.black, duration = 0.4f, delay = 0f, autoStart = true, smooth = false, autoDestruct = true, autoDisable = true, sendEvent = new FsmEvent("FADED") };
 		NGUITextureTween fadeTexture = new NGUITextureTween { targetObject = texture.gameObject, ID = "B", start = Color.black, end = Color.red, duration = 0.4f, delay = 0f, autoStart = true, smooth = false, autoDestruct = true, autoDisable = false, sendEvent = new FsmEvent("SHOWN") };
 		PlayMakerFSM fsm = Run(fadeSprite, fadeTexture);
 		Frames(2);
 		Assert.Equal(new Color(0.25f, 0.25f, 0.25f), sprite.color);
+		fadeSprite.targetObject = next.gameObject;
+		Run(fsm, fadeSprite);
 		Frames(3);
-		Assert.Equal(new object[] { Color.black, Color.red, false, true }, new object[] { sprite.color, texture.color, sprite.gameObject.activeSelf, texture.gameObject.activeSelf });
+		Assert.Equal(new object[] { Color.black, Color.red, false, true, true }, new object[] { sprite.color, texture.color, sprite.gameObject.activeSelf, texture.gameObject.activeSelf, next.gameObject.activeSelf });
 		Assert.Equal(new[] { "FADED", "SHOWN" }, fsm.Events);
 	}
 
@@ -325,7 +329,7 @@ public class PresentationTests : HostTest
 		List(fsm.gameObject, "Declinees", 0, 2, 3);
 		UILabel label = new GameObject("Label").AddComponent<UILabel>();
 		Run(new UpdateDeclineText { managerObject = fsm.gameObject, labelObject = label.gameObject });
-		Assert.Equal("Ann[-],[0082b3] Cy and Di declined the game.", label.text);
+		Assert.Equal("[0082b3]Ann[-],[0082b3] Cy[-] and [0082b3]Di[-] declined the game.", label.text);
 	}
 
 	[Fact]
@@ -420,7 +424,7 @@ public class PresentationTests : HostTest
 	public void UpdateOnlineBoardSlotShowsTheScoreOfTheMode()
 	{
 		UILabel label = new GameObject("Slot").AddComponent<UILabel>();
-		PlayerData p = Player("Cy", Color.white, tiles: 1, loops: 1);
+		PlayerData p = Player("Cy", Color.white, tiles: 1, loops: 1, length: 7);
 		UpdateOnlineBoardSlot slot = new UpdateOnlineBoardSlot { labelObject = label.gameObject, playerObject = p.gameObject, winCondition = "Most" };
 		Run(slot);
 		Assert.Equal("[FFFFFF]Cy[-]\n[666666]1 loop[-]", label.text);
@@ -428,6 +432,9 @@ public class PresentationTests : HostTest
 		p.Tiles = 5;
 		Run(slot);
 		Assert.Equal("[FFFFFF]Cy[-]\n[666666]5 tiles placed[-]", label.text);
+		slot.winCondition = "Longest";
+		Run(slot);
+		Assert.Equal("[FFFFFF]Cy[-]\n[666666]7 travelled[-]", label.text);
 	}
 
 	[Theory]

@@ -6,6 +6,7 @@ namespace UnityEngine.XR.iOS
 	public struct UnityARLightEstimate
 	{
 		public float ambientIntensity;
+		public float ambientColorTemperature;
 	}
 
 	public struct UnityARLightData
@@ -28,11 +29,12 @@ namespace UnityEngine.XR.iOS
 
 		public Matrix4x4 GetCameraProjection() { return Matrix4x4.identity; }
 
-		// The host's part: a camera frame with this ambient light, as the device would send it.
-		public static void RaiseFrame(float ambientIntensity)
+		// The host's part: a camera frame with this ambient light and colour temperature, as the device would send it.
+		public static void RaiseFrame(float ambientIntensity, float ambientColorTemperature)
 		{
 			UnityARCamera cam = new UnityARCamera();
 			cam.lightData.arLightEstimate.ambientIntensity = ambientIntensity;
+			cam.lightData.arLightEstimate.ambientColorTemperature = ambientColorTemperature;
 			if (ARFrameUpdatedEvent != null) ARFrameUpdatedEvent(cam);
 		}
 	}

@@ -19,7 +19,8 @@ namespace UnityEngine
 		/// <summary>
 		/// One frame: time moves on by Time.deltaTime, service replies arrive, then Start (once) and Update run on each
 		/// active and enabled MonoBehaviour, which also runs the PlayMaker states, then their
-		/// coroutines, the plug-ins, finished level loads, and last the deferred destroys.
+		/// coroutines, the plug-ins, OnPostRender on the behaviours beside each enabled camera, finished level loads,
+		/// and last the deferred destroys.
 		/// </summary>
 		public static void Frame()
 		{
@@ -39,6 +40,10 @@ namespace UnityEngine
 						if (!co.Step()) mb.coroutines.Remove(co);
 				}
 			if (OnFrame != null) OnFrame();
+			foreach (GameObject go in scene.ToArray())
+				if (go.GetComponent<Camera>() != null && go.GetComponent<Camera>().isActiveAndEnabled)
+					foreach (Component c in go.components.ToArray())
+						if (c is Behaviour b && !b.destroyed && b.isActiveAndEnabled) b.Send("OnPostRender");
 			foreach (AsyncOperation op in loads) op.progress = 1f;
 			loads.Clear();
 			foreach (Object o in pendingDestroy.ToArray()) o.DestroyNow();

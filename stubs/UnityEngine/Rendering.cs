@@ -27,10 +27,10 @@ namespace UnityEngine
 			set { shadowCastingMode = value ? Rendering.ShadowCastingMode.On : Rendering.ShadowCastingMode.Off; }
 		}
 		public Material sharedMaterial;
-		// As in Unity, reading material gives this renderer its own copy of the shared one.
+		// As in Unity, reading material gives this renderer its own copy of the shared one, which then is its shared material too.
 		public Material material
 		{
-			get { if (mat == null) mat = sharedMaterial == null ? new Material() : Instantiate(sharedMaterial); return mat; }
+			get { if (mat == null || mat != sharedMaterial) mat = sharedMaterial = sharedMaterial == null ? new Material() : Instantiate(sharedMaterial); return mat; }
 			set { mat = value; sharedMaterial = value; }
 		}
 	}
