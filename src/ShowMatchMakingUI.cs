@@ -58,7 +58,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter() {
 
-			// Both handlers are subscribed before the UI opens, and each one unsubscribes itself
+			// Both handlers are subscribed before the UI opens, and either one unsubscribes both
 			// when called.
 			TBM.Matchmaker.MatchFoundEvent += ActionMatchFound;
     		GooglePlayTBM.ActionMatchCreationCanceled += AndroidMatchCreationCanceled;
@@ -70,6 +70,7 @@ namespace HutongGames.PlayMaker.Actions
 		void ActionMatchFound (UM_TBM_MatchResult res) 
 		{
 			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
+			GooglePlayTBM.ActionMatchCreationCanceled -= AndroidMatchCreationCanceled;
 			if(res.IsSucceeded)
 			{
 				// manager is optional. When it is set, the match is stored and parsed there for
@@ -92,6 +93,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		void AndroidMatchCreationCanceled (AndroidActivityResult result) {
 			GooglePlayTBM.ActionMatchCreationCanceled -= AndroidMatchCreationCanceled;
+			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
 			Fsm.Event (cancel);
 		}
 		

@@ -31,6 +31,7 @@ namespace HutongGames.PlayMaker.Actions {
         }
 
         void HandleActionFriendsListLoaded(UM_Result res) {
+            UM_GameServiceManager.ActionFriendsListLoaded -= HandleActionFriendsListLoaded;
             if (res.IsSucceeded) {
                 // The count comes from the manager's FriendsList, read only after a successful
                 // load.

@@ -54,6 +54,8 @@ namespace HutongGames.PlayMaker.Actions {
 
         void OnPlayerConnected()
         {
+            UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+            UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 			// Outputs are filled before connect is sent so the next state can already read them.
 			gameServiceID.Value = SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.Player.PlayerId;
             gameServiceName.Value = SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.Player.Name;
@@ -62,6 +64,8 @@ namespace HutongGames.PlayMaker.Actions {
 
         void OnPlayerDisconnected()
         {
+            UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+            UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
             Fsm.Event(disconnect);
         }
     }

@@ -36,6 +36,7 @@ namespace HutongGames.PlayMaker.Actions {
 
         void ActionCodeLoaded(GooglePlayResult result, string code)
         {
+            GooglePlayManager.ActionServerAuthCodeLoaded -= ActionCodeLoaded;
             Debug.Log("Got Code: " + code);
             Debug.Log("Got Reslt Message: " + result.Message);
             Debug.Log("Got Reslt Response: " + result.Response);

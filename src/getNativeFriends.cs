@@ -53,6 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		void HandleActionFriendsListLoaded (UM_Result res)
 		{
+			UM_GameServiceManager.ActionFriendsListLoaded -= HandleActionFriendsListLoaded;
 			if(res.IsSucceeded) {
 				Debug.Log ("UM Friend Count: " + UM_GameServiceManager.Instance.FriendsList.Count);
 				friendCount.Value = UM_GameServiceManager.Instance.FriendsList.Count;

@@ -50,6 +50,7 @@ namespace HutongGames.PlayMaker.Actions {
         }
 
         void ActionOAuthTokenLoaded(string token) {
+            GooglePlayManager.ActionOAuthTokenLoaded -= ActionOAuthTokenLoaded;
             Debug.Log("Got Token: " + token);
             oAuthToken.Value = token;
             Fsm.Event(success);

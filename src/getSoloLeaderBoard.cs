@@ -125,7 +125,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			catch
 			{
-				Debug.Log("Score Board Fail: "+board.Error.Description);
+				Debug.Log("Score Board Fail");
 				Fsm.Event(fail);
 			}
 

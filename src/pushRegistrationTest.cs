@@ -38,6 +38,7 @@ namespace HutongGames.PlayMaker.Actions
 
 
 		void OnPushIdLoaded(UM_PushRegistrationResult res) {
+			UM_NotificationController.OnPushIdLoadResult -= OnPushIdLoaded;
 			if(res.IsSucceeded) {
 				
 				Fsm.Event(Success_Event);

@@ -58,9 +58,11 @@ namespace HutongGames.PlayMaker.Actions
 				RenderTexture rt = camera.Value.GetComponent<Camera>().targetTexture;
 				// ReadPixels reads from RenderTexture.active, so the camera's texture must be made
 				// active first.
+				RenderTexture previous = RenderTexture.active;
 				RenderTexture.active = rt;
 				attachedImage = new Texture2D(rt.width,rt.height,TextureFormat.RGB24,false);
 				attachedImage.ReadPixels(new Rect(0,0,rt.width,rt.height),0,0);
+				RenderTexture.active = previous;
 				attachedImage.Apply();
 			}
 

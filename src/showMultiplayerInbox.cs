@@ -48,6 +48,7 @@ namespace HutongGames.PlayMaker.Actions
 		void ActionMatchFound (UM_TBM_MatchResult res)
 		{
 			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
+			GooglePlayInvitationManager.ActionInvitationInboxClosed -= AndroidInboxClosed;
 			
 			if(res.IsSucceeded) {
 
@@ -79,9 +80,10 @@ namespace HutongGames.PlayMaker.Actions
 		}
 
 		void AndroidInboxClosed(AN_InvitationInboxCloseResult result) {
-			// Closing the inbox counts as cancel. The handler is detached so a later inbox close
-			// does not re-fire it.
+			// Closing the inbox counts as cancel. Both handlers are detached so a later inbox close
+			// or match does not re-fire them.
 			GooglePlayInvitationManager.ActionInvitationInboxClosed -= AndroidInboxClosed;
+			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
 			base.Fsm.Event(cancel);
 		}
 	}

@@ -52,10 +52,15 @@ public class GameServiceTests : HostTest
 		PlayMakerFSM kindle = Run(new gameServiceSignIn { connect = Ev("CONNECTED"), disconnect = Ev("DISCONNECTED"), gameServiceID = new FsmString(), gameServiceName = new FsmString() });
 		SystemInfo.deviceModel = model;
 		service.DeviceAccount = null;
-		PlayMakerFSM failed = Run(new gameServiceSignIn { connect = Ev("CONNECTED"), disconnect = Ev("DISCONNECTED"), gameServiceID = new FsmString(), gameServiceName = new FsmString() });
+		gameServiceSignIn signIn = new gameServiceSignIn { connect = Ev("CONNECTED"), disconnect = Ev("DISCONNECTED"), gameServiceID = new FsmString(), gameServiceName = new FsmString() };
+		PlayMakerFSM failed = Run(signIn);
 		Host.Frame();
 		Assert.Equal(new[] { "DISCONNECTED", "DISCONNECTED" }, new[] { kindle.Events.Single(), failed.Events.Single() });
 		Assert.Equal(UM_ConnectionState.DISCONNECTED, service.ConnectionSate);
+		service.DeviceAccount = me;
+		Run(failed, signIn);
+		Host.Frame();
+		Assert.Equal(new[] { "DISCONNECTED", "CONNECTED" }, failed.Events);
 	}
 
 	[Fact]
@@ -72,7 +77,7 @@ public class GameServiceTests : HostTest
 		service.FailNextWith = "Network error";
 		PlayMakerFSM failed = Run(new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") });
 		PlayMakerFSM loaded = Run(new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") });
-		Assert.Equal(new[] { "FAILED", "FRIENDS", "FAILED", "LOADED" }, new[] { offline, online, failed, loaded }.Select(f => f.Events.First()));
+		Assert.Equal(new[] { "FAILED", "FRIENDS", "FAILED", "LOADED" }, new[] { offline, online, failed, loaded }.Select(f => f.Events.Single()));
 	}
 
 	[Fact]
@@ -136,9 +141,10 @@ public class GameServiceTests : HostTest
 		Run(fsm, new getSoloLeaderBoard { leaderboardID = "Longest", Size = 2, dataOwner = owner, scores = "Scores", IDs = "IDs", success = Ev("OK"), fail = Ev("FAILED") });
 		Assert.Equal(new object[] { "g1", "g2" }, GameScene.Proxy(owner, "IDs").arrayList.ToArray());
 		Run(fsm, new getSoloLeaderBoard { leaderboardID = "Empty", Size = 2, dataOwner = owner, scores = "Scores", IDs = "IDs", success = Ev("OK"), fail = Ev("FAILED") });
+		Run(fsm, new getSoloLeaderBoard { leaderboardID = "Longest", Size = 2, dataOwner = owner, scores = "Scores", IDs = "Missing", success = Ev("OK"), fail = Ev("FAILED") });
 		service.FailNextWith = "Timeout";
 		Run(fsm, friends);
-		Assert.Equal(new[] { "OK", "OK", "FAILED", "FAILED" }, fsm.Events);
+		Assert.Equal(new[] { "OK", "OK", "FAILED", "FAILED", "FAILED" }, fsm.Events);
 	}
 
 	[Fact]
@@ -176,8 +182,11 @@ public class GameServiceTests : HostTest
 		getGoogleAvatarURL avatar = new getGoogleAvatarURL { googleURL = "none" };
 		PlayMakerFSM fsm = Run(code, token, avatar);
 		Host.Frame();
+		gp.ServerAuthCode = gp.OAuthToken = null;
+		Run(new getAuthorizationCode { webClientAppID = "client-1", AuthorizationCode = new FsmString(), success = Ev("CODE") }, new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[0], success = Ev("TOKEN") });
+		Host.Frame();
 		Assert.Equal(new[] { "4/auth-code", "ya29.token", "none" }, new[] { code.AuthorizationCode.Value, token.oAuthToken.Value, avatar.googleURL.Value });
-		Assert.Equal("oauth2:email profile", gp.TokenScopes.Single());
+		Assert.Equal("oauth2:email profile", gp.TokenScopes.First());
 		SignIn();
 		Run(fsm, avatar);
 		Assert.Equal("http://pics/g1-large", avatar.googleURL.Value);
@@ -242,7 +251,7 @@ public class GameServiceTests : HostTest
 		UM_NotificationController.Instance.DevicePushId = null;
 		PlayMakerFSM refused = Run(new pushRegistrationTest { Success_Event = Ev("OK"), Failure_Event = Ev("FAILED"), mailID = true });
 		Host.Frame();
-		Assert.Equal(new[] { "OK", "FAILED" }, new[] { registered.Events.First(), refused.Events.Single() });
+		Assert.Equal(new[] { "OK", "FAILED" }, new[] { registered.Events.Single(), refused.Events.Single() });
 		Assert.Equal(new[] { "Mail|Device ID|push-123|developer@studio.example" }, UM_ShareUtility.Sent);
 	}
 
@@ -258,6 +267,7 @@ public class GameServiceTests : HostTest
 		Run(new sendEmail { subject = "Hi", body = "Text", address = "a@b.example", camera = new FsmGameObject(), screenShot = false },
 			new sendEmail { subject = "Board", body = "See", address = "a@b.example", camera = cam, screenShot = false },
 			new sendEmail { subject = "Screen", body = "See", address = "a@b.example", camera = new FsmGameObject(), screenShot = true });
+		Assert.Null(RenderTexture.active);
 		Assert.Equal(new[] { "Twitter|I won!|4x4", "Media|Board|Look", "Mail|Hi|Text|a@b.example", "Mail|Board|See|a@b.example|8x6", "Mail|Screen|See|a@b.example|32x24" }, UM_ShareUtility.Sent);
 	}
 }

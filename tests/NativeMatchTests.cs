@@ -261,7 +261,7 @@ public class NativeMatchTests : HostTest
 		PlayMakerFSM accept = Run(new ShowMultiplayerInbox { manager = scene.online.gameObject, success = Ev("ACCEPTED"), fail = Ev("FAILED"), cancel = Ev("CLOSED") });
 		Assert.Equal("m9", native.gameID);
 		PlayMakerFSM close = Run(new ShowMultiplayerInbox { manager = scene.online.gameObject, success = Ev("ACCEPTED"), fail = Ev("FAILED"), cancel = Ev("CLOSED") });
-		Assert.Equal(new[] { "REMATCH", "FOUND", "CANCEL", "ACCEPTED", "CLOSED" }, new[] { remake, find, cancel, accept, close }.Select(f => f.Events.First()));
+		Assert.Equal(new[] { "REMATCH", "FOUND", "CANCEL", "ACCEPTED", "CLOSED" }, new[] { remake, find, cancel, accept, close }.Select(f => f.Events.Single()));
 	}
 
 	[Fact]

@@ -73,14 +73,19 @@ public class SocialTests : HostTest, IDisposable
 		saveLocalRequest save = new saveLocalRequest { myID = "1001", myName = "Al", gameData = GameScene.Record("3120") };
 		Run(scene.online, save);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "locReqs.tsu")));
+		save.gameData = GameScene.Record("3120").Replace(GameScene.GameID, "000999");
+		Run(scene.online, save);
+		Run(scene.online, new deleteLocalRequest { gameID = GameScene.GameID });
+		save.gameData = GameScene.Record("3120");
+		Run(scene.online, save);
+		Assert.Equal(new[] { "Fake001", "Fake000" }, scene.bank.localRequests.Select(r => r.requestID));
 		GetFacebookAppRequests get = Fetch();
 		Run(scene.online, get);
-		requestBank.request local = scene.bank.requests.Single();
+		requestBank.request local = scene.bank.requests.Single(r => r.gameID == GameScene.GameID);
 		Assert.Equal(new[] { "Fake000", "1001", "Longest" }, new[] { local.requestID, local.senderID, local.gameWin });
 		Run(scene.online, new deleteLocalRequest { gameID = GameScene.GameID });
-		Assert.Empty(scene.bank.localRequests);
 		Run(scene.online, get);
-		Assert.Empty(scene.bank.requests);
+		Assert.Equal("000999", scene.bank.requests.Single().gameID);
 	}
 
 	[Fact]

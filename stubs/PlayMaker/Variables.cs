@@ -105,8 +105,9 @@ namespace HutongGames.PlayMaker
 	}
 
 	/// <summary>
-	/// A name-keyed store. As in PlayMaker, asking for a variable the store does not hold gives
-	/// null; the host declares the variables an FSM has with Define, as the editor would.
+	/// A name-keyed store. Asking for a variable the store does not hold gives null, through the
+	/// Find calls as in PlayMaker and through the Get calls too (PlayMaker's make a new variable),
+	/// so no stand-in passes the Demo check; the host declares the variables with Define.
 	/// </summary>
 	public class FsmVariables
 	{
