@@ -66,7 +66,7 @@ namespace HutongGames.PlayMaker.Actions
 				playerAlive = playerObject.GetComponent<PlayerData>().Alive;
 				currentTurn = playerObject.GetComponent<PlayerData>().CurrentTurn;
 				
-				// A player below turn 2 is skipped, whatever the order of the list.
+				// A player below turn 2 is skipped.
 				if (playerAlive && currentTurn >= 2)
 				{
 					// Reads each alive player's own "Tiles" list.

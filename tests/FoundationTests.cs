@@ -384,7 +384,7 @@ public class FoundationTests : HostTest
 
 	[Theory]
 	[MemberData(nameof(FixedAnswers))]
-	public void DeviceAndRecordingStandInsGiveTheirFixedAnswer(FsmStateAction action, string expected)
+	public void DeviceAndRecordingActionsGiveTheirFixedAnswer(FsmStateAction action, string expected)
 	{
 		PlayMakerFSM fsm = Run(action);
 		Assert.False(fsm.StateActive);
@@ -458,7 +458,8 @@ public class FoundationTests : HostTest
 		File.WriteAllBytes(Path.Combine(folder, "Board.png"), png);
 		loadTexture found = new loadTexture { sourceTextureName = "Board", targetTexture = new FsmTexture() };
 		loadTexture missing = new loadTexture { sourceTextureName = "None", targetTexture = new FsmTexture() };
-		Run(found, missing);
+		try { Run(found, missing); }
+		finally { File.Delete(Path.Combine(folder, "Board.png")); }
 		Assert.Equal(new[] { 8, 4 }, new[] { found.targetTexture.Value.width, found.targetTexture.Value.height });
 		Assert.Null(missing.targetTexture.Value);
 	}

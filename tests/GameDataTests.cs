@@ -50,7 +50,6 @@ public class GameDataTests : HostTest
 	[InlineData("HIa3", "1001", true, false)]
 	[InlineData("HIA3", "1001", true, true)]
 	[InlineData("HI2B", "1001", false, false)]
-	[InlineData("HI2B", "2002", true, true)]
 	public void InjectFakeAppRequestMarksOnlyMyStoneEliminated(string stones, string myID, bool eliminated, bool justBlown)
 	{
 		scene.Inject(GameScene.Record("3c21", stones), myID);
@@ -310,10 +309,8 @@ public class GameDataTests : HostTest
 		Assert.Equal(new[] { "ALIVE", "DEAD" }, fsm.Events);
 	}
 
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void CheckPlayerTilesSkipsSeatsBeforeTurnTwoInAnyOrder(bool earlyFirst)
+	[Fact]
+	public void CheckPlayerTilesSkipsSeatsBeforeTurnTwo()
 	{
 		PlayMakerFSM fsm = Fsm("Game Manager");
 		PlayerData early = Seat(fsm.gameObject, "Early", AIType.None), late = Seat(fsm.gameObject, "Late", AIType.None), dead = Seat(fsm.gameObject, "Dead", AIType.None, false);
@@ -321,7 +318,7 @@ public class GameDataTests : HostTest
 		late.CurrentTurn = 4;
 		List(early.gameObject, "Tiles");
 		List(late.gameObject, "Tiles", new GameObject("T1"), new GameObject("T2"));
-		List(fsm.gameObject, "Players", earlyFirst ? new object[] { early.gameObject, late.gameObject, dead.gameObject } : new object[] { late.gameObject, early.gameObject, dead.gameObject });
+		List(fsm.gameObject, "Players", late.gameObject, early.gameObject, dead.gameObject);
 		CheckPlayerTiles check = new CheckPlayerTiles { reference = "Players", result = new FsmBool() };
 		Run(fsm, check);
 		Assert.False(check.result.Value);

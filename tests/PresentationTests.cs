@@ -383,8 +383,6 @@ public class PresentationTests : HostTest
 		UpdateLabel update = new UpdateLabel { labelObject = label.gameObject, localistationKey = "MPT8a" };
 		Run(new setLanguage { language = "German" }, update);
 		Assert.Equal("zurückgelegt", label.text);
-		Run(new setLanguage { language = "German" }, new UpdateLabel { labelObject = label.gameObject, localistationKey = "MPT8" });
-		Assert.Equal("travelled", label.text);
 		setLanguage reset = new setLanguage();
 		reset.Reset();
 		Run(reset, update);

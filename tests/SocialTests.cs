@@ -195,12 +195,10 @@ public class SocialTests : HostTest, IDisposable
 	[Fact]
 	public void GetCenteredLeaderboardListsScoresAroundThePlayer()
 	{
-		PlayFabClientAPI.PlayerID = "P3";
 		PlayFabClientAPI.FriendIDs.Clear();
-		PlayFabClientAPI.FriendIDs.Add("P1");
 		PlayFabClientAPI.Leaderboards["Length"] = Enumerable.Range(1, 5).Select(i => new PlayerLeaderboardEntry { PlayFabId = "P" + i + "ABCD", DisplayName = i == 1 ? "" : "Player " + i, StatValue = 100 * i, Profile = new PlayerProfileModel { AvatarUrl = "http://pics/" + i } }).ToList();
 		PlayFabClientAPI.PlayerID = "P3ABCD";
-		PlayFabClientAPI.FriendIDs[0] = "P1ABCD";
+		PlayFabClientAPI.FriendIDs.Add("P1ABCD");
 		GetCenteredLeaderboard get = new GetCenteredLeaderboard();
 		get.Reset();
 		get.StatisticName = "Length"; get.PlayerID = "P3ABCD"; get.MaxResults = 3; get.friendsOnly = false; get.PlayerRef = -1;

@@ -40,7 +40,6 @@ namespace Holoville.HOTween
 			props.Add(new Property { name = propName, value = endVal, relative = isRelative });
 			return this;
 		}
-		public TweenParms Prop(string propName, Vector3 endVal, bool isRelative) { return Prop(propName, (object)endVal, isRelative); }
 
 		public TweenParms OnComplete(Core.TweenDelegate.TweenCallback function) { onComplete = function; return this; }
 		public TweenParms OnComplete(Core.TweenDelegate.TweenCallbackWParms function, params object[] funcParms)

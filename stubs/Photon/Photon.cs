@@ -2,9 +2,9 @@
 using System.Collections;
 using System.Collections.Generic;
 
-public enum LobbyType { Default, SqlLobby, AsyncRandomLobby }
+public enum LobbyType { AsyncRandomLobby }
 
-public enum ServerConnection { MasterServer, GameServer, NameServer }
+public enum ServerConnection { MasterServer }
 
 public class TypedLobby
 {

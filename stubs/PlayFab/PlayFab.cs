@@ -7,7 +7,7 @@ using PlayFab.ClientModels;
 
 namespace PlayFab
 {
-	public enum PlayFabErrorCode { Unknown = 1, ServiceUnavailable = 1123, StatisticNotFound = 1298 }
+	public enum PlayFabErrorCode { ServiceUnavailable = 1123, StatisticNotFound = 1298 }
 
 	public class PlayFabError
 	{

@@ -13,7 +13,6 @@ namespace HutongGames.PlayMaker
 
 		public FsmVariables Variables { get; } = new FsmVariables();
 		public string Name { get { return owner.FsmName; } }
-		public GameObject GameObject { get { return owner.gameObject; } }
 		public string GameObjectName { get { return owner.gameObject.name; } }
 		public string ActiveStateName { get { return owner.ActiveStateName; } }
 

@@ -73,7 +73,6 @@ namespace HutongGames.PlayMaker
 		public void Reset() { values = new object[0]; }
 		public void Resize(int newLength) { Array.Resize(ref values, newLength); }
 		public void Set(int index, object value) { values[index] = value; }
-		public object Get(int index) { return values[index]; }
 	}
 
 	public class FsmEvent

@@ -33,8 +33,5 @@ namespace SA.Common.Models
 	{
 		public Error Error;
 		public bool IsSucceeded { get { return Error == null; } }
-		public bool IsFailed { get { return Error != null; } }
-		public Result() { }
-		public Result(Error error) { Error = error; }
 	}
 }

@@ -7,8 +7,8 @@ using System.Linq;
 using SA.Common.Models;
 using UnityEngine;
 
-public enum UM_ConnectionState { UNDEFINED, CONNECTING, CONNECTED, DISCONNECTED }
-public enum UM_TimeSpan { ALL_TIME, WEEK, TODAY }
+public enum UM_ConnectionState { CONNECTING, CONNECTED, DISCONNECTED }
+public enum UM_TimeSpan { ALL_TIME }
 public enum UM_CollectionType { PUBLIC, SOCIAL }
 
 public class UM_Result : Result { }

@@ -72,7 +72,7 @@ public class GooglePlayTBM : SA.Common.Pattern.Singleton<GooglePlayTBM>
 	internal static void CancelMatchCreation() { Host.Later(() => { if (ActionMatchCreationCanceled != null) ActionMatchCreationCanceled(new AndroidActivityResult()); }); }
 }
 
-public enum GPBoardTimeSpan { ALL_TIME, WEEK, TODAY }
+public enum GPBoardTimeSpan { ALL_TIME }
 public enum GPCollectionType { COLLECTION_PUBLIC, COLLECTION_SOCIAL }
 
 public class GooglePlayResult : Result

@@ -12,8 +12,8 @@ public struct UM_TBM_ParticipantStatus
 {
 	readonly string name;
 	UM_TBM_ParticipantStatus(string name) { this.name = name; }
-	public static readonly UM_TBM_ParticipantStatus Invited = new UM_TBM_ParticipantStatus("Invited"), Joined = new UM_TBM_ParticipantStatus("Joined"),
-		Declined = new UM_TBM_ParticipantStatus("Declined"), DECLINED = Declined, Left = new UM_TBM_ParticipantStatus("Left"), Finished = new UM_TBM_ParticipantStatus("Finished");
+	public static readonly UM_TBM_ParticipantStatus Joined = new UM_TBM_ParticipantStatus("Joined"),
+		Declined = new UM_TBM_ParticipantStatus("Declined"), DECLINED = Declined;
 	public static bool operator ==(UM_TBM_ParticipantStatus a, UM_TBM_ParticipantStatus b) { return a.name == b.name; }
 	public static bool operator !=(UM_TBM_ParticipantStatus a, UM_TBM_ParticipantStatus b) { return a.name != b.name; }
 	public override bool Equals(object o) { return o is UM_TBM_ParticipantStatus s && s == this; }
@@ -35,7 +35,7 @@ public struct UM_TBM_Outcome
 	public override string ToString() { return name; }
 }
 
-public enum UM_TBM_MatchStatus { Active, Completed, Cancelled }
+public enum UM_TBM_MatchStatus { Active, Completed }
 
 public class UM_TBM_Participant : UM_PhotoHolder
 {

@@ -44,7 +44,6 @@ namespace UnityEngine
 			};
 			return axis(0, 1, e.y) * axis(1, 0, e.x) * axis(0, 0, e.z);
 		}
-		public static Quaternion Euler(float ex, float ey, float ez) { return Euler(new Vector3(ex, ey, ez)); }
 
 		public Vector3 eulerAngles
 		{

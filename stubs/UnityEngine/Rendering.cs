@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
 	public class Material : Object
 	{
@@ -166,7 +166,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 
 	public static class GraphicsSettings
 	{
