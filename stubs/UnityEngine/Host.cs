@@ -41,7 +41,7 @@ namespace UnityEngine
 				}
 			if (OnFrame != null) OnFrame();
 			foreach (GameObject go in scene.ToArray())
-				if (go.GetComponent<Camera>() != null && go.GetComponent<Camera>().isActiveAndEnabled)
+				if (go.GetComponent<Camera>() is Camera cam && cam.isActiveAndEnabled)
 					foreach (Component c in go.components.ToArray())
 						if (c is Behaviour b && !b.destroyed && b.isActiveAndEnabled) b.Send("OnPostRender");
 			foreach (AsyncOperation op in loads) op.progress = 1f;
