@@ -186,7 +186,7 @@ public class GameServiceTests : HostTest
 		Run(new getAuthorizationCode { webClientAppID = "client-1", AuthorizationCode = new FsmString(), success = Ev("CODE") }, new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[0], success = Ev("TOKEN") });
 		Host.Frame();
 		Assert.Equal(new[] { "4/auth-code", "ya29.token", "none" }, new[] { code.AuthorizationCode.Value, token.oAuthToken.Value, avatar.googleURL.Value });
-		Assert.Equal("oauth2:email profile", gp.TokenScopes.First());
+		Assert.Equal(new[] { "oauth2:email profile", "oauth2:" }, gp.TokenScopes);
 		SignIn();
 		Run(fsm, avatar);
 		Assert.Equal("http://pics/g1-large", avatar.googleURL.Value);
