@@ -61,21 +61,19 @@ namespace HutongGames.PlayMaker.Actions
             int myPlayers = Convert.ToInt32(dataStrings[1].Substring(2, 1));
 
             // The recipient is the player after the removed one, wrapping to player 0. With 4
-            // players, index 1 reads dataStrings[4] (player 2) and index 3 reads player 0.
-            if (playerIndex.Value >= myPlayers - 1)
-            {
-                recipient.Value = base64.decodeFull(dataStrings[2]);
-            }
-            else
-            {
-                recipient.Value = base64.decodeFull(dataStrings[3 + playerIndex.Value]);
-            }
+            // players, index 1 reads dataStrings[4] (player 2) and index 3 reads player 0. The
+            // sender's slot holds the "!" field, so the sender is named from the request.
+            string next = playerIndex.Value >= myPlayers - 1 ? dataStrings[2] : dataStrings[3 + playerIndex.Value];
+            recipient.Value = next.StartsWith("!") ? myRequest.senderID : base64.decodeFull(next);
 
             // The stone character (index + count) is removed before the start-point character
             // (index), otherwise the first removal would shift the second. With 4 players and
             // index 1, position 5 is removed and then position 1.
             dataStrings[2 + myPlayers] = dataStrings[2 + myPlayers].Remove(playerIndex.Value + myPlayers, 1);
             dataStrings[2 + myPlayers] = dataStrings[2 + myPlayers].Remove(playerIndex.Value, 1);
+            // The "!" field holds one tiles-played digit per player after the "!".
+            int sent = dataStrings.FindIndex(2, myPlayers, s => s.StartsWith("!"));
+            if (sent >= 0) dataStrings[sent] = dataStrings[sent].Remove(playerIndex.Value + 1, 1);
             if (playerIndex.Value >= myPlayers - 1)
             {
                 // Removing the last player sets the turn character to '1'.

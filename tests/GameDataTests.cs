@@ -406,13 +406,19 @@ public class GameDataTests : HostTest
 		purgePlayer purge = new purgePlayer { requestID = "24601", playerIndex = 0, newData = new FsmString(), recipient = new FsmString() };
 		Run(scene.online, purge);
 		Assert.Equal("3003", purge.recipient.Value);
-		Assert.Equal(GameScene.GameID + ",3020," + base64.encodeFull("3003") + ",!210,IJ34," + GameScene.Tiles() + ",2070,01a", purge.newData.Value);
+		Assert.Equal(GameScene.GameID + ",3020," + base64.encodeFull("3003") + ",!10,IJ34," + GameScene.Tiles() + ",2070,01a", purge.newData.Value);
 		scene.bank.requests.Clear();
 		scene.Inject(purge.newData.Value, "3003");
 		Assert.Equal(new object[] { 2, 0, "3003", "Stone - Green" }, new object[] { Game.gamePlayers, Game.nextPlayer, Game.gamePlayerIDs[0], Game.gameStones[0] });
+		Assert.Equal(new[] { 1, 0 }, Game.gameTilesPlayed);
 		purge.playerIndex = 1;
 		Run(scene.online, purge);
 		Assert.Equal("DECLINED", purge.newData.Value);
+		// Seat 2 sent the record, so purging seat 1 names the sender as the recipient.
+		scene.bank.requests.Clear();
+		scene.Inject(data);
+		Run(scene.online, purge);
+		Assert.Equal("2002", purge.recipient.Value);
 	}
 
 	// The online (MP) variants read onlineGameData; here it holds the recorded game's tiles.
