@@ -44,15 +44,15 @@ namespace HutongGames.PlayMaker.Actions
 		static List<object> newRequests = null;
 		
 		/// <summary>
-		/// Returns the "data" array under "apprequests", or an empty list when the response has no
-		/// "apprequests" key.
+		/// Returns the "data" array under "apprequests", or an empty list when the response is not a
+		/// JSON object or has no "apprequests" key.
 		/// </summary>
 		public static List<object> DeserializeJSONRequests(string response)
 		{
 			var dict = Json.Deserialize(response) as Dictionary<string, object>;
 			object dataResult;
 			var data = new List<object>();
-			if(dict.TryGetValue ("apprequests", out dataResult))
+			if(dict != null && dict.TryGetValue ("apprequests", out dataResult))
 			{
 				data = (List<object>)(((Dictionary<string, object>)dataResult)["data"]);
 			}

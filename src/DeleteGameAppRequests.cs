@@ -50,7 +50,7 @@ namespace HutongGames.PlayMaker.Actions
 			var dict = Json.Deserialize(response) as Dictionary<string, object>;
 			object dataResult;
 			var data = new List<object>();
-			if(dict.TryGetValue ("apprequests", out dataResult))
+			if(dict != null && dict.TryGetValue ("apprequests", out dataResult))
 			{
 				data = (List<object>)(((Dictionary<string, object>)dataResult)["data"]);
 			}

@@ -112,7 +112,7 @@ namespace HutongGames.PlayMaker.Actions
 			var dict = Json.Deserialize(response) as Dictionary<string, object>;
 			object dataResult;
 			var data = new List<object>();
-			if(dict.TryGetValue ("apprequests", out dataResult))
+			if(dict != null && dict.TryGetValue ("apprequests", out dataResult))
 			{
 				data = (List<object>)(((Dictionary<string, object>)dataResult)["data"]);
 			}
@@ -838,10 +838,10 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			catch(System.Exception ex)
 			{
-				// Without an ifError event, a load failure is neither logged nor signalled.
+				// A load failure is logged, and signalled when there is an ifError event.
+				LogError(ex.Message);
 				if(ifError != null)
 				{
-					LogError(ex.Message);
 					Fsm.Event(ifError);
 				}
 			}

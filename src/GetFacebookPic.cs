@@ -42,6 +42,11 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter(){
 
+			// A download left from an earlier entry is released, so OnUpdate never reads it again.
+			if (wwwObject != null) {
+				wwwObject.Dispose ();
+				wwwObject = null;
+			}
 			// With no user ID nothing is downloaded and the action stays running; OnUpdate then
 			// finishes it with an error text.
 			if (userID.Value == null) {

@@ -176,7 +176,7 @@ namespace HutongGames.PlayMaker.Actions
 						else
 						{
 							writer.Write<bool>(false);
-							writer.Write<int>(0);
+							writer.Write<float>(0f);
 						}
 
                         SetUpArrayListProxyPointer(obj, "Tiles");
@@ -511,6 +511,10 @@ namespace HutongGames.PlayMaker.Actions
                     LogError(e.Message);
 					Fsm.Event(ifError);
 				}
+				else
+				{
+					LogError(e.Message);
+				}
 			}
 		}
     }
@@ -642,7 +646,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             // The same persistent-data path is used both for the capture and in the mail link.
             Application.CaptureScreenshot(Application.persistentDataPath + "/TsuroBug.png");
-            Application.OpenURL("mailto:bugreports@mail.example?subject=Bug&Body=" + Application.persistentDataPath + "/TsuroBug.png&Attachment=" + Application.persistentDataPath + "/TsuroBug.png");
+            Application.OpenURL("mailto:bugreports@mail.example?subject=Bug&Body=" + System.Uri.EscapeDataString(Application.persistentDataPath + "/TsuroBug.png") + "&Attachment=" + System.Uri.EscapeDataString(Application.persistentDataPath + "/TsuroBug.png"));
             Finish();
         }
     }   

@@ -218,7 +218,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			string value1 = gameID.Value;
 			
-			StringBuilder url = new StringBuilder("http://studio.example/push/tsuro9.php?");
+			StringBuilder url = new StringBuilder("https://studio.example/push/tsuro9.php?");
 			url.Append ("en=");
 			url.Append (EscapeParam(textEn));
 			url.Append ("&fr=");
@@ -252,6 +252,8 @@ namespace HutongGames.PlayMaker.Actions
 			
 			Debug.Log(s);
 			
+			if (wwwObject != null)
+				wwwObject.Dispose();
 			wwwObject = new WWW(s);
 		}
 

@@ -30,6 +30,7 @@ public class SocialTests : HostTest, IDisposable
 
 	static string Created(int day) { return "2026-12-" + day.ToString("00") + "T10:00:00+0000"; }
 	static FsmEvent Ev(string name) { return new FsmEvent(name); }
+	static void DropNextReply() { FB.Graph.FailNextWith = "Offline"; FB.Graph.FailWithNoReply = true; }
 
 	GetFacebookAppRequests Fetch()
 	{
@@ -65,6 +66,9 @@ public class SocialTests : HostTest, IDisposable
 		Run(fsm, get);
 		Assert.Equal("FAILED", fsm.Events.Last());
 		Assert.Equal(0, get.requestCount.Value);
+		DropNextReply();
+		Run(fsm, get);
+		Assert.Equal(new[] { "OK", "OK", "SAME", "FAILED", "FAILED" }, fsm.Events);
 	}
 
 	[Fact]
@@ -111,10 +115,15 @@ public class SocialTests : HostTest, IDisposable
 		FB.Graph.FailNextWith = "Offline";
 		Run(fsm, new DeleteFacebookAppRequests { success = Ev("OK"), failed = Ev("FAILED") });
 		Assert.Single(FB.Graph.AppRequests);
+		DropNextReply();
+		Run(fsm, new DeleteFacebookAppRequests { success = Ev("OK"), failed = Ev("FAILED") });
+		DropNextReply();
+		Run(fsm, new DeleteGameAppRequests { gameID = "222", success = Ev("OK"), failed = Ev("FAILED") });
+		Assert.Single(FB.Graph.AppRequests);
 		Run(fsm, new DeleteFacebookAppRequests { success = Ev("OK"), failed = Ev("FAILED") });
 		Host.Frame();
 		Assert.Empty(FB.Graph.AppRequests);
-		Assert.Equal(new[] { "OK", "OK", "FAILED", "OK" }, fsm.Events);
+		Assert.Equal(new[] { "OK", "OK", "FAILED", "FAILED", "FAILED", "OK" }, fsm.Events);
 	}
 
 	[Fact]
@@ -170,7 +179,7 @@ public class SocialTests : HostTest, IDisposable
 			string query = Uri.UnescapeDataString(server.Requests.Single());
 			Assert.StartsWith("/push/tsuro9.php?en=Ann is waiting for you to play!&fr=Ann attend que vous jouiez !", query);
 			Assert.Contains("&ko=Ann님이 당신의 차례를 기다리고 있습니다!&gameID=777&picID=1001&recipient0=2002&recipient1=3003&recipCount=2", query);
-			Assert.Equal("http://studio.example" + server.Requests.Single(), FsmVariables.GlobalVariables.FindFsmString("Global Debug Text").Value);
+			Assert.Equal("https://studio.example" + server.Requests.Single(), FsmVariables.GlobalVariables.FindFsmString("Global Debug Text").Value);
 		}
 	}
 
@@ -401,6 +410,10 @@ public class SocialTests : HostTest, IDisposable
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "defaultFile.txt"), new byte[] { 1, 2 });
 		Run(fsm, load);
 		Assert.Equal(new[] { "ERROR" }, fsm.Events);
+		var logs = Logs();
+		load.ifError = null;
+		Run(fsm, load);
+		Assert.Contains(logs, l => l.Contains("LoadGame"));
 	}
 
 	[Fact]
@@ -438,7 +451,7 @@ public class SocialTests : HostTest, IDisposable
 		Run(new SendBug());
 		string shot = Application.persistentDataPath + "/TsuroBug.png";
 		Assert.True(File.Exists(shot));
-		Assert.Equal("mailto:bugreports@mail.example?subject=Bug&Body=" + shot + "&Attachment=" + shot, Application.openedURLs.Single());
+		Assert.Equal("mailto:bugreports@mail.example?subject=Bug&Body=" + Uri.EscapeDataString(shot) + "&Attachment=" + Uri.EscapeDataString(shot), Application.openedURLs.Single());
 	}
 
 	[Fact]

@@ -40,6 +40,8 @@ namespace Facebook.Unity
 			public static readonly List<Dictionary<string, object>> Friends = new List<Dictionary<string, object>>();
 			// When set, the next call fails with this error message.
 			public static string FailNextWith;
+			// When set too, that failure carries no reply body, as a dropped connection does.
+			public static bool FailWithNoReply;
 
 			public static void AddAppRequest(string id, string createdTime, string fromID, string fromName, string message, string data)
 			{
@@ -57,6 +59,7 @@ namespace Facebook.Unity
 				AppRequests.Clear();
 				Friends.Clear();
 				FailNextWith = null;
+				FailWithNoReply = false;
 			}
 		}
 
@@ -67,8 +70,9 @@ namespace Facebook.Unity
 			if (Graph.FailNextWith != null)
 			{
 				result.Error = Graph.FailNextWith;
-				result.RawResult = Json.Serialize(new Dictionary<string, object> { { "error", new Dictionary<string, object> { { "message", Graph.FailNextWith } } } });
+				result.RawResult = Graph.FailWithNoReply ? "" : Json.Serialize(new Dictionary<string, object> { { "error", new Dictionary<string, object> { { "message", Graph.FailNextWith } } } });
 				Graph.FailNextWith = null;
+				Graph.FailWithNoReply = false;
 			}
 			else result.RawResult = Json.Serialize(Answer(query, method));
 			if (callback != null) Host.Later(() => callback(result));

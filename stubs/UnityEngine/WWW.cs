@@ -6,7 +6,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -37,6 +37,9 @@ namespace UnityEngine
 			}
 			progress = 1f;
 		}
+
+		// Releases the downloaded bytes.
+		public void Dispose() { bytes = new byte[0]; text = null; }
 
 		// A PNG gives a texture of its size; anything else the 8x8 question-mark texture Unity gives.
 		public Texture2D texture
