@@ -5,6 +5,7 @@ public class HamburgerScreen : MonoBehaviour {
 	[HideInInspector]
 	public bool snap;
 	public GameObject TextureObject;
+	Texture2D lastSnap;
 
 
 	/// <summary>
@@ -20,6 +21,9 @@ public class HamburgerScreen : MonoBehaviour {
 			tex.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0 );  
 			tex.Apply(false);
 			TextureObject.GetComponent<UITexture>().mainTexture = tex;
+			// The capture it replaces is shown no more, so it is released.
+			Destroy(lastSnap);
+			lastSnap = tex;
 			snap = false;
 		}
 	}

@@ -44,6 +44,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             path = "Path" + path;
            
+			theSpline.Value = null;
 			for(int i = 0;i<allPaths.Length;i++)
 			{
 				if(allPaths[i].name == path)
@@ -58,7 +59,7 @@ namespace HutongGames.PlayMaker.Actions
 			int distanceFactor = base64.decodeQuick(theSplit.Value.Substring(2,1));
             float splineDistance = (float)distanceFactor / 64f;
 
-			// theSpline is only written when a name matches; with no spline the distance is 0.
+			// theSpline is cleared, then set when a name matches; with no spline the distance is 0.
 			if(theSpline.Value!=null)
 			{
 				theDistance.Value = splineDistance*theSpline.Value.GetComponent<CurvySpline>().Length;

@@ -189,6 +189,10 @@ public class PresentationTests : HostTest
 		Host.Frame();
 		Assert.Equal(new[] { 64, 48 }, new[] { target.mainTexture.width, target.mainTexture.height });
 		Assert.False(snapper.snap);
+		Texture first = target.mainTexture;
+		snapper.snap = true;
+		Host.Frame();
+		Assert.True(first == null && target.mainTexture != null);
 	}
 
 	[Fact]
@@ -482,6 +486,9 @@ public class PresentationTests : HostTest
 		Assert.Equal(path, split.theSpline.Value);
 		Assert.Equal(14f * 32 / 64, split.theDistance.Value, 4);
 		Assert.Equal(new object[] { null, 0f }, new object[] { missing.theSpline.Value, missing.theDistance.Value });
+		split.theSplit = "zzw";
+		Run(split);
+		Assert.Equal(new object[] { null, 0f }, new object[] { split.theSpline.Value, split.theDistance.Value });
 	}
 
 	[Fact]
