@@ -409,11 +409,11 @@ namespace HutongGames.PlayMaker.Actions
 				//Convert the orientation from Euler to num.
 				float rotation = placedOrientation.y;
 				// Convert.ToInt32 rounds to the nearest integer, so 270° gives 3 and 89.6° gives
-				// 1.
+				// 1; 359.9° rounds to 4, which wraps to 0.
 				if(rotation < 0) {
 					rotation = rotation + 360;
 				}
-				int orientation = System.Convert.ToInt32(rotation / 90);
+				int orientation = System.Convert.ToInt32(rotation / 90) % 4;
 				string sendRotation = System.Convert.ToString(orientation);
 				
 				
