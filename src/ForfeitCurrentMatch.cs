@@ -73,6 +73,11 @@ namespace HutongGames.PlayMaker.Actions
 			// The match's existing data is sent back unchanged.
 			Matchmaker.FinishMatch(match.Id, match.Data, participantResults.ToArray());
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.MatchUpdatedEvent -= MatchUpdated;
+		}
 		
 		
 		public void MatchUpdated(UM_TBM_MatchResult res)

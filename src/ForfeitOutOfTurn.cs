@@ -68,6 +68,11 @@ namespace HutongGames.PlayMaker.Actions
 			// Finished with the match's existing data, unchanged.
 			Matchmaker.FinishMatch(match.Id, match.Data, participantResults.ToArray());
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.MatchUpdatedEvent -= MatchUpdated;
+		}
 		
 		
 		public void MatchUpdated(UM_TBM_MatchResult res)

@@ -67,6 +67,12 @@ namespace HutongGames.PlayMaker.Actions
 
 		}
 
+		public override void OnExit() {
+			// Leaving the state before either reply detaches both handlers too.
+			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
+			GooglePlayTBM.ActionMatchCreationCanceled -= AndroidMatchCreationCanceled;
+		}
+
 		void ActionMatchFound (UM_TBM_MatchResult res) 
 		{
 			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;

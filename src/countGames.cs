@@ -39,6 +39,11 @@ namespace HutongGames.PlayMaker.Actions
 			Matchmaker.LoadMatchesInfo();
 		
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.MatchesListLoadedEvent -= HandleMatchesLoaded;
+		}
 		
 		
 		

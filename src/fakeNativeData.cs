@@ -105,8 +105,9 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					proxy.arrayList.Add(null);
 				}
-				else
+				else if(!string.IsNullOrEmpty(r.gameStartPoints[iterator]))
 				{
+					// A seat with no start point yet is skipped.
 					GameObject go = t.Find(r.gameStartPoints[iterator]).gameObject;
 					if(go != t.gameObject)
 					{
@@ -125,7 +126,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					proxy.arrayList.Add(null);
 				}
-				else
+				else if(!string.IsNullOrEmpty(r.gameStones[iterator]))
 				{
 					GameObject go = t2.Find(r.gameStones[iterator]).gameObject;
 					if(go != t2.gameObject)
@@ -243,6 +244,11 @@ namespace HutongGames.PlayMaker.Actions
 			// read in IDs - FOR TESTING WILL ADD FAKES
 			request.gamePlayerIDs.Add("g00000000000000000001");
 			request.gamePlayerIDs.Add("100000000000000000002");
+			// Each further player gets a fake ID of the first one's form.
+			for(i = 2;i < players;i++)
+			{
+				request.gamePlayerIDs.Add("g" + (i + 1).ToString("00000000000000000000"));
+			}
 			i = 0;
 			
 			// read in tiles played

@@ -162,6 +162,19 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			
 		}
+
+		public override void OnExit()
+		{
+			// A photo that arrives after the state is left no longer reaches it.
+			if(player != null){
+				player.SmallPhotoLoaded-= HandlePhotoLoaded;
+				player.BigPhotoLoaded-= HandlePhotoLoaded;
+			}
+			if(theParticipant != null){
+				theParticipant.SmallPhotoLoaded-= HandleParticipantPhotoLoaded;
+				theParticipant.BigPhotoLoaded-= HandleParticipantPhotoLoaded;
+			}
+		}
 				
 		void HandlePhotoLoaded(Texture2D obj)
 		{

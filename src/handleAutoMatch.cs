@@ -50,6 +50,11 @@ namespace HutongGames.PlayMaker.Actions
 			GooglePlayTBM.Instance.LoadMatchInfo(nativeData.gameID);
 		}
 
+		public override void OnExit()
+		{
+			GooglePlayTBM.ActionMatchDataLoaded -= HandleActionMatchDataLoaded;
+		}
+
 		public void HandleActionMatchDataLoaded(GP_TBM_LoadMatchResult res) {
 			// Detached so later match loads do not run this action's handler again.
 			GooglePlayTBM.ActionMatchDataLoaded -= HandleActionMatchDataLoaded;

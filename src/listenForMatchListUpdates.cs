@@ -31,6 +31,11 @@ namespace HutongGames.PlayMaker.Actions
 			Matchmaker.MatchesListUpdated += HandleMatchesListUpdated;
 		}
 
+		public override void OnExit()
+		{
+			Matchmaker.MatchesListUpdated -= HandleMatchesListUpdated;
+		}
+
 	
 		
 		private void HandleMatchesListUpdated ()

@@ -51,6 +51,11 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			Matchmaker.MatchUpdatedEvent+= HandleMatchUpdatedEvent;	
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.MatchUpdatedEvent-= HandleMatchUpdatedEvent;
+		}
 		
 		
 		private void HandleMatchUpdatedEvent (UM_TBM_MatchResult res)

@@ -47,6 +47,11 @@ namespace HutongGames.PlayMaker.Actions
 			Matchmaker.MatchLoadedEvent += HandleMatchLoadedEvent;	
 			Matchmaker.LoadMatch(matchID.Value);
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.MatchLoadedEvent -= HandleMatchLoadedEvent;
+		}
 		
 		private void HandleMatchLoadedEvent (UM_TBM_MatchResult res)
 		{

@@ -45,6 +45,13 @@ namespace HutongGames.PlayMaker.Actions
 			GooglePlayTBM.Instance.ShowInbox();
 		}
 
+		public override void OnExit()
+		{
+			// Leaving the state before either reply detaches both handlers too.
+			GooglePlayInvitationManager.ActionInvitationInboxClosed -= AndroidInboxClosed;
+			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;
+		}
+
 		void ActionMatchFound (UM_TBM_MatchResult res)
 		{
 			TBM.Matchmaker.MatchFoundEvent -= ActionMatchFound;

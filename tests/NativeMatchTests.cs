@@ -93,6 +93,13 @@ public class NativeMatchTests : HostTest
 		Assert.Equal(new[] { 1, 1, 1 }, game.gameTiles.Skip(1).Take(3).Select(t => t.tileOwner));
 		Assert.Equal(new[] { "Tile29", "Player 1" }, new[] { game.gameLastTiles.Single(), game.gameLastPlacers.Single() });
 		Assert.Equal(Tile("Tile29"), Listed(scene.online.gameObject, "Last Tiles").Single());
+		// A third seat with no start point or stone yet gets a fake ID and is left out of those lists.
+		string[] fields = fake.fakeData.Value.Split(',');
+		fields[1] = "1030"; fields[2] = "!100"; fields[3] = "HI0230";
+		fake.fakeData = string.Join(",", fields);
+		Run(scene.online, fake);
+		Assert.Equal(3, Listed(scene.online.gameObject, "Selected IDs").Length);
+		Assert.Equal(new object[] { scene.starts.transform.Find("StartGlow43").gameObject, scene.starts.transform.Find("StartGlow44").gameObject, scene.stones.transform.Find("Stone - Blue").gameObject, scene.stones.transform.Find("Stone - Green").gameObject }, Listed(scene.online.gameObject, "Start Points").Concat(Listed(scene.online.gameObject, "Stones")));
 	}
 
 	[Fact]
@@ -244,6 +251,21 @@ public class NativeMatchTests : HostTest
 		Assert.Equal(new[] { "UPDATED" }, fsm.Events);
 		Assert.Equal(new[] { "LIST" }, list.Events);
 		Assert.Contains("Game Data : 777,4020,!22,HI23", logs);
+	}
+
+	[Fact]
+	public void ActionsLeftBeforeTheirReplyHearNothingLater()
+	{
+		match.AutoMatchSlots = 1;
+		FsmStateAction[] waiting = { new ShowMatchMakingUI { manager = scene.online.gameObject, minPlayers = 2, maxPlayers = 2, success = Ev("FOUND"), fail = Ev("FAILED"), cancel = Ev("CANCEL") },
+			new ShowMultiplayerInbox { manager = scene.online.gameObject, success = Ev("ACCEPTED"), fail = Ev("FAILED"), cancel = Ev("CLOSED") },
+			new handleAutoMatch { manager = Target(scene.online.gameObject), success = Ev("SEATED"), fail = Ev("FAILED") },
+			new listenForMatchListUpdates { update = Ev("LIST") },
+			new listenForUpdates { manager = Target(scene.online.gameObject), currentMatchOnly = true, newData = new FsmString(), notMyTurn = new FsmBool(), success = Ev("UPDATED"), error = Ev("ERROR") } };
+		PlayMakerFSM[] fsms = waiting.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
+		Matchmaker.TakeTurnAs("m1", "777,4020,!22,HI23", "p_1");
+		Host.Frame();
+		Assert.All(fsms, f => Assert.Equal(new[] { "BACK" }, f.Events));
 	}
 
 	[Fact]

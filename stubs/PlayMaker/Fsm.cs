@@ -52,6 +52,7 @@ namespace HutongGames.PlayMaker
 		public virtual void Reset() { }
 		public virtual void OnEnter() { }
 		public virtual void OnUpdate() { }
+		public virtual void OnExit() { }
 		public void Finish() { Finished = true; }
 		public void LogError(string text) { Debug.LogError(Fsm.Name + " : " + Fsm.ActiveStateName + " : " + GetType().Name + " : " + text); }
 
@@ -77,7 +78,7 @@ public class PlayMakerFSM : MonoBehaviour
 	public readonly List<string> Events = new List<string>();
 
 	HutongGames.PlayMaker.FsmStateAction[] state = new HutongGames.PlayMaker.FsmStateAction[0];
-	int statesEntered;
+	int statesEntered, actionsEntered;
 	bool stateLeft = true;
 
 	public PlayMakerFSM() { Fsm = new HutongGames.PlayMaker.Fsm { owner = this }; }
@@ -90,17 +91,20 @@ public class PlayMakerFSM : MonoBehaviour
 	/// <summary>
 	/// The host enters a state: OnEnter runs on each action in order, then OnUpdate on each
 	/// unfinished one every frame, until all have finished or an event takes the FSM out of
-	/// the state, as a transition would.
+	/// the state, as a transition would. A state still running is left first.
 	/// </summary>
 	public void EnterState(params HutongGames.PlayMaker.FsmStateAction[] actions)
 	{
+		Leave();
 		state = actions;
 		statesEntered++;
 		stateLeft = false;
+		actionsEntered = 0;
 		foreach (HutongGames.PlayMaker.FsmStateAction a in actions)
 		{
 			if (stateLeft) break;
 			a.Start(Fsm);
+			actionsEntered++;
 			a.OnEnter();
 		}
 		CheckFinished();
@@ -114,12 +118,20 @@ public class PlayMakerFSM : MonoBehaviour
 		CheckFinished();
 	}
 
-	void CheckFinished() { if (state.All(a => a.Finished)) stateLeft = true; }
+	void CheckFinished() { if (state.All(a => a.Finished)) Leave(); }
+
+	// Leaving the state runs OnExit on each action entered, as a transition does.
+	void Leave()
+	{
+		if (stateLeft) return;
+		stateLeft = true;
+		foreach (HutongGames.PlayMaker.FsmStateAction a in state.Take(actionsEntered)) a.OnExit();
+	}
 
 	internal void Receive(string eventName)
 	{
 		Events.Add(eventName);
-		stateLeft = true;
+		Leave();
 	}
 
 	public void SendEvent(string eventName) { Receive(eventName); }
