@@ -30,6 +30,11 @@ namespace HutongGames.PlayMaker.Actions {
             SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.LoadFriends();
         }
 
+        public override void OnExit()
+        {
+            UM_GameServiceManager.ActionFriendsListLoaded -= HandleActionFriendsListLoaded;
+        }
+
         void HandleActionFriendsListLoaded(UM_Result res) {
             UM_GameServiceManager.ActionFriendsListLoaded -= HandleActionFriendsListLoaded;
             if (res.IsSucceeded) {

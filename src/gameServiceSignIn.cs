@@ -40,11 +40,13 @@ namespace HutongGames.PlayMaker.Actions {
                 Fsm.Event(disconnect);
             }
             else {
-				// Handlers attach only after Connect returns, so they receive only events raised
-				// after that point.
-				SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.Connect();
+				// Handlers attach before Connect, so an event raised during the call still reaches
+				// them; they are detached first, so entering again attaches each once.
+				UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+				UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 				UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
 				UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
+				SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.Connect();
             }
 	
 			// Reached on both paths; connect and disconnect arrive later from the static manager

@@ -26,6 +26,8 @@ namespace HutongGames.PlayMaker.Actions {
 
             Debug.Log("Getting Code");
 
+            // Detached first, so entering again before the reply still attaches the handler once.
+            GooglePlayManager.ActionServerAuthCodeLoaded -= ActionCodeLoaded;
             GooglePlayManager.ActionServerAuthCodeLoaded += ActionCodeLoaded;
             SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.GetGamesServerAuthCode(webClientAppID.Value);
 
@@ -40,9 +42,12 @@ namespace HutongGames.PlayMaker.Actions {
             Debug.Log("Got Code: " + code);
             Debug.Log("Got Reslt Message: " + result.Message);
             Debug.Log("Got Reslt Response: " + result.Response);
-            // The code is stored before success is sent so the next state can read it.
-            AuthorizationCode.Value = code;
-            Fsm.Event(success);
+            // The code is stored before success is sent so the next state can read it. A failed
+            // request stores nothing and sends nothing.
+            if (result.IsSucceeded) {
+                AuthorizationCode.Value = code;
+                Fsm.Event(success);
+            }
         }
     }
 }

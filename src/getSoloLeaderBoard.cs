@@ -67,6 +67,11 @@ namespace HutongGames.PlayMaker.Actions
 			
 		}
 
+		public override void OnExit()
+		{
+			UM_GameServiceManager.ActionScoresListLoaded -= getBoard;
+		}
+
 		public void getBoard(UM_LeaderboardResult board)
 		{
 			try

@@ -36,6 +36,11 @@ namespace HutongGames.PlayMaker.Actions {
             }
 		}
 
+        public override void OnExit()
+        {
+            UM_GameServiceManager.ActionScoresListLoaded -= getPlayerScore;
+        }
+
         public void getPlayerScore(UM_LeaderboardResult board){
 
             // Unsubscribe first so later score-list loads by other actions do not run this handler

@@ -108,6 +108,11 @@ namespace HutongGames.PlayMaker.Actions {
 
 		}
 
+        public override void OnExit()
+        {
+            GooglePlayManager.ActionScoresListLoaded -= ActionScoreRequestReceived;
+        }
+
         private void ActionScoreRequestReceived(GooglePlayResult result)
         {
 
@@ -196,8 +201,8 @@ namespace HutongGames.PlayMaker.Actions {
                     }
                     
 
-                    // Names and pictures are added only when player data is already loaded; the
-                    // score is added either way.
+                    // Names and pictures come from player data already loaded; without it, blanks
+                    // keep the three lists aligned.
                     GooglePlayerTemplate player = SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.GetPlayerById(score.PlayerId);
                     if (player != null)
                     {
@@ -223,6 +228,14 @@ namespace HutongGames.PlayMaker.Actions {
                     else
                     {
                         Debug.Log(String.Format("GPLB - Player Info not yet loaded"));
+                        if (SetUpArrayListProxyPointer(Fsm.GetOwnerDefaultTarget(theOwner), nameArray.Value))
+                        {
+                            proxy.Add("", "string", false);
+                        }
+                        if (SetUpArrayListProxyPointer(Fsm.GetOwnerDefaultTarget(theOwner), pictureArray.Value))
+                        {
+                            proxy.Add("", "string", false);
+                        }
                     }
                 }
                 else

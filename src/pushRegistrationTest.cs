@@ -29,6 +29,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
+			// Detached first, so entering again before the reply still attaches the handler once.
+			UM_NotificationController.OnPushIdLoadResult -= OnPushIdLoaded;
 			UM_NotificationController.OnPushIdLoadResult += OnPushIdLoaded;
 			
 			Singleton<UM_NotificationController>.Instance.RetrieveDevicePushId ();

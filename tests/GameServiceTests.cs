@@ -38,6 +38,7 @@ public class GameServiceTests : HostTest
 		PlayMakerFSM fsm = Run(status);
 		gameServiceSignIn signIn = new gameServiceSignIn { connect = Ev("CONNECTED"), disconnect = Ev("DISCONNECTED"), gameServiceID = new FsmString(), gameServiceName = new FsmString() };
 		Run(fsm, signIn);
+		Run(fsm, signIn);
 		Host.Frame();
 		Assert.Equal(new[] { "g1", "Ann Lee" }, new[] { signIn.gameServiceID.Value, signIn.gameServiceName.Value });
 		Run(fsm, status);
@@ -78,6 +79,20 @@ public class GameServiceTests : HostTest
 		PlayMakerFSM failed = Run(new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") });
 		PlayMakerFSM loaded = Run(new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") });
 		Assert.Equal(new[] { "FAILED", "FRIENDS", "FAILED", "LOADED" }, new[] { offline, online, failed, loaded }.Select(f => f.Events.Single()));
+	}
+
+	[Fact]
+	public void LoadsLeftBeforeTheirReplyHearNothingLater()
+	{
+		SignIn();
+		Scores("board", 120, 500, 90);
+		nativeScoreboard board = new nativeScoreboard();
+		board.Reset();
+		board.androidBoard = "board"; board.boardSize = 2; board.friendsOnly = false; board.playerRef = new FsmInt(); board.failed = Ev("FAILED"); board.success = Ev("OK");
+		PlayMakerFSM[] fsms = new FsmStateAction[] { new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") }, board }
+			.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
+		Host.Frame();
+		Assert.All(fsms, f => Assert.Equal(new[] { "BACK" }, f.Events));
 	}
 
 	[Fact]
@@ -162,8 +177,8 @@ public class GameServiceTests : HostTest
 		board.playerRef = new FsmInt(); board.failed = Ev("FAILED"); board.success = Ev("OK");
 		Run(fsm, board);
 		Assert.Equal(new object[] { 500, 120 }, GameScene.Proxy(fsm.gameObject, "Scores").arrayList.ToArray());
-		Assert.Equal(new object[] { "Bo" }, GameScene.Proxy(fsm.gameObject, "Names").arrayList.ToArray());
-		Assert.Equal(new object[] { "http://pics/g2" }, GameScene.Proxy(fsm.gameObject, "Pics").arrayList.ToArray());
+		Assert.Equal(new object[] { "Bo", "" }, GameScene.Proxy(fsm.gameObject, "Names").arrayList.ToArray());
+		Assert.Equal(new object[] { "http://pics/g2", "" }, GameScene.Proxy(fsm.gameObject, "Pics").arrayList.ToArray());
 		Assert.Equal(1, board.playerRef.Value);
 		service.ConnectionSate = UM_ConnectionState.DISCONNECTED;
 		Run(fsm, board);
@@ -181,10 +196,12 @@ public class GameServiceTests : HostTest
 		getOAuthToken token = new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[] { "email", "profile" }, success = Ev("TOKEN") };
 		getGoogleAvatarURL avatar = new getGoogleAvatarURL { googleURL = "none" };
 		PlayMakerFSM fsm = Run(code, token, avatar);
+		Run(fsm, code);
 		Host.Frame();
 		gp.ServerAuthCode = gp.OAuthToken = null;
-		Run(new getAuthorizationCode { webClientAppID = "client-1", AuthorizationCode = new FsmString(), success = Ev("CODE") }, new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[0], success = Ev("TOKEN") });
+		PlayMakerFSM refused = Run(new getAuthorizationCode { webClientAppID = "client-1", AuthorizationCode = new FsmString(), success = Ev("CODE") }, new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[0], success = Ev("TOKEN") });
 		Host.Frame();
+		Assert.DoesNotContain("CODE", refused.Events);
 		Assert.Equal(new[] { "4/auth-code", "ya29.token", "none" }, new[] { code.AuthorizationCode.Value, token.oAuthToken.Value, avatar.googleURL.Value });
 		Assert.Equal(new[] { "oauth2:email profile", "oauth2:" }, gp.TokenScopes);
 		SignIn();
@@ -246,7 +263,9 @@ public class GameServiceTests : HostTest
 	public void PushRegistrationTestMailsTheDeviceID()
 	{
 		UM_NotificationController.Instance.DevicePushId = "push-123";
-		PlayMakerFSM registered = Run(new pushRegistrationTest { Success_Event = Ev("OK"), Failure_Event = Ev("FAILED"), mailID = true });
+		pushRegistrationTest registration = new pushRegistrationTest { Success_Event = Ev("OK"), Failure_Event = Ev("FAILED"), mailID = true };
+		PlayMakerFSM registered = Run(registration);
+		Run(registered, registration);
 		Host.Frame();
 		UM_NotificationController.Instance.DevicePushId = null;
 		PlayMakerFSM refused = Run(new pushRegistrationTest { Success_Event = Ev("OK"), Failure_Event = Ev("FAILED"), mailID = true });
