@@ -111,8 +111,9 @@ namespace HutongGames.PlayMaker.Actions
 				int dragonLoc = 0;
 				bool dragonLocTrue = false;
 				
-				// If the value is higher than zero, and it's not a two player game... where's the dragon?
-				if(base64.decodeQuick(tileData[35].Substring(1, 1)) > 0 && playerCount > 2) {
+				// If the value is a player's hand, and it's not a two player game... where's the dragon?
+				// A place above the player count is the board: the dragon tile has been played.
+				if(base64.decodeQuick(tileData[35].Substring(1, 1)) > 0 && base64.decodeQuick(tileData[35].Substring(1, 1)) <= playerCount && playerCount > 2) {
 					dragonLocTrue = true;
 				}
 				

@@ -26,7 +26,7 @@ public class LoadingScreen : MonoBehaviour {
 
 	void SyncLoadLevel(string levelName) {
 		async = Application.LoadLevelAsync(levelName);
-		Load();
+		StartCoroutine(Load());
     }
 
 	IEnumerator Load() {

@@ -48,9 +48,10 @@ namespace HutongGames.PlayMaker.Actions
                 if (move.tile == tileObject.Value)
                 {
                     // Example: a move angle of 90 and a rotation of 91 differ by 1, which is under
-                    // 2, so they match.
+                    // 2, so they match. Across 0 it wraps: 0 and 359.5 differ by 0.5.
                     angle = move.angle - testrotation;
                     if (angle < 0) { angle *= -1; }
+                    if (angle > 180) { angle = 360 - angle; }
                     if (angle < 2 && move.survive) { legal = false; }
                 }
             }

@@ -131,8 +131,10 @@ namespace HutongGames.PlayMaker.Actions
 							checkerPlayer2 = proxy.arrayList[n] as GameObject;
 							// Lengths are rounded to whole units before they are compared, the
 							// same way they are displayed. For example, 11.6 and 12.4 both become
-							// 12 and count as a tie.
-							if(Math.Round(checkerPlayer2.GetComponent<PlayerData>().PlayerPath.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmFloat("Length").Value,0) == Math.Round(leaderPlayerData.PlayerPath.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmFloat("Length").Value,0))
+							// 12 and count as a tie. A player with no path has length 0, as the leader has.
+							GameObject checkerPath = checkerPlayer2.GetComponent<PlayerData>().PlayerPath;
+							float checkerLength = checkerPath ? checkerPath.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmFloat("Length").Value : 0;
+							if(Math.Round(checkerLength,0) == Math.Round(leaderLength,0))
 							{
 								tieNum += 1;
 							}

@@ -140,8 +140,7 @@ namespace HutongGames.PlayMaker.Actions
 					{
 						
 
-							// With one survivor, index 0 is scored WON and the rest LOST. Alive is
-							// not read here, so the survivor must come first in Players.
+							// With one survivor, the alive player is scored WON and the rest LOST.
 							for(int i=0; i < proxy.arrayList.Count; i++)
 							{
 
@@ -169,7 +168,7 @@ namespace HutongGames.PlayMaker.Actions
 									Debug.Log("Participant ID = " + participantID);
 								}
 						
-								if(i == 0) 
+								if(data_holder.Alive) 
 								{		
 									participant = new UM_TMB_ParticipantResult(participantID, UM_TBM_Outcome.WON);
 								}

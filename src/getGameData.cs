@@ -82,13 +82,17 @@ namespace HutongGames.PlayMaker.Actions
 
             if (!GIP.Value)
             {
-                // Find returns the type's default value when no entry has this gameID.
+                // Find returns the type's default value, with no lists, when no entry has this
+                // gameID.
                 myRequest = myRequestBank.requests.Find(g => g.gameID == gameID.Value);
             }
             else
             {
                 myRequest = myRequestBank.GIPs.Find(g => g.gameID == gameID.Value);
             }
+            // A game the list lacks gives an empty request, so the lists are emptied and the
+            // action still finishes.
+            if (myRequest.gamePlayerIDs == null) myRequest = new requestBank.request(null, null, null, null, null, null);
 
             requestID.Value = myRequest.requestID;
             senderID.Value = myRequest.senderID;

@@ -50,6 +50,11 @@ namespace HutongGames.PlayMaker.Actions
 				base.Fsm.Event(failed);
 			}
 		}
+
+		public override void OnExit()
+		{
+			UM_GameServiceManager.ActionFriendsListLoaded -= HandleActionFriendsListLoaded;
+		}
 		
 		void HandleActionFriendsListLoaded (UM_Result res)
 		{

@@ -30,6 +30,8 @@ namespace HutongGames.PlayMaker.Actions {
             Debug.Log("Loading Token");
             Debug.Log(SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.currentAccount);
 
+            // Detached first, so entering again before the reply still attaches the handler once.
+            GooglePlayManager.ActionOAuthTokenLoaded -= ActionOAuthTokenLoaded;
             GooglePlayManager.ActionOAuthTokenLoaded += ActionOAuthTokenLoaded;
 
 		    // Scopes are joined with single spaces after the "oauth2:" prefix, none trailing:

@@ -60,6 +60,9 @@ namespace HutongGames.PlayMaker.Actions
             {
                 myRequest = myRequestBank.GIPs.Find(g => g.gameID == gameID.Value);
             }
+            // A game the list lacks gives an empty request, so the lists are emptied and the
+            // action still finishes.
+            if (myRequest.gamePlayerIDs == null) myRequest = new requestBank.request(null, null, null, null, null, null);
 
             // tiles data for hand...
             Transform theTiles = GameObject.Find("Tiles").transform;

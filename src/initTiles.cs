@@ -48,6 +48,9 @@ namespace HutongGames.PlayMaker.Actions
             {
                 myRequest = myRequestBank.GIPs.Find(g => g.gameID == gameID.Value);
             }
+            // A game the list lacks gives an empty request, so the lists are emptied and the
+            // action still finishes.
+            if (myRequest.gamePlayerIDs == null) myRequest = new requestBank.request(null, null, null, null, null, null);
 
             // tile game board data...
             SetUpArrayListProxyPointer(FsmVariables.GlobalVariables.FindFsmGameObject("Game Manager").Value, "Tiles");

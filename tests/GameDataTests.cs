@@ -83,6 +83,12 @@ public class GameDataTests : HostTest
 		Assert.Equal(new object[] { Tile("Tile02") }, Listed("Last Tiles"));
 		Assert.Equal(new object[] { "Player 0" }, Listed("Last Placers"));
 		Assert.Equal(new object[] { "01a" }, Listed("Splits"));
+		// The game is not among the games in progress: the lists empty and the actions still finish.
+		scene.GetGameData(gip: true);
+		Run(scene.online, new initTiles { gameID = GameScene.GameID, GIP = true }, new initHand { gameID = GameScene.GameID, GIP = true, playerObject = scene.players[0], playerIndex = 0, hideMesh = false });
+		Assert.Equal(new[] { 0, 0 }, new[] { Listed("Selected IDs").Length, Listed(scene.gameManager, "Tiles").Length });
+		Assert.Equal(new object[] { null, null, null }, Listed(scene.players[0], "Tiles"));
+		Assert.False(scene.online.StateActive);
 	}
 
 	[Fact]
@@ -253,6 +259,16 @@ public class GameDataTests : HostTest
 		Run(scene.online, check);
 		Assert.Equal(events, string.Join(",", scene.online.Events));
 		Assert.Equal(message, check.errorMessage.Value);
+	}
+
+	[Fact]
+	public void CheckDataPassesADragonTilePlayedToTheBoard()
+	{
+		// Late in a three-player game: three tiles in each hand, the rest and the dragon tile on the board.
+		string tiles = string.Concat(Enumerable.Range(0, 35).Select(i => base64.encodeQuick(i) + base64.encodeQuick(i < 9 ? i / 3 + 1 : i) + "0")) + "zI0";
+		CheckData check = new CheckData { gameData = "777,a031,a,b,c,HIJ234," + tiles, errorMessage = new FsmString(), success = new FsmEvent("OK"), fail = new FsmEvent("BAD") };
+		Run(scene.online, check);
+		Assert.Equal(new[] { "OK" }, scene.online.Events);
 	}
 
 	[Fact]

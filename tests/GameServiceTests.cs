@@ -89,7 +89,8 @@ public class GameServiceTests : HostTest
 		nativeScoreboard board = new nativeScoreboard();
 		board.Reset();
 		board.androidBoard = "board"; board.boardSize = 2; board.friendsOnly = false; board.playerRef = new FsmInt(); board.failed = Ev("FAILED"); board.success = Ev("OK");
-		PlayMakerFSM[] fsms = new FsmStateAction[] { new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") }, board }
+		PlayMakerFSM[] fsms = new FsmStateAction[] { new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") }, board,
+			new getNativeFriends { friendCount = new FsmInt(), IDArray = new FsmArray(), failed = Ev("FAILED"), success = Ev("FRIENDS") } }
 			.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
 		Host.Frame();
 		Assert.All(fsms, f => Assert.Equal(new[] { "BACK" }, f.Events));
@@ -196,14 +197,14 @@ public class GameServiceTests : HostTest
 		getOAuthToken token = new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[] { "email", "profile" }, success = Ev("TOKEN") };
 		getGoogleAvatarURL avatar = new getGoogleAvatarURL { googleURL = "none" };
 		PlayMakerFSM fsm = Run(code, token, avatar);
-		Run(fsm, code);
+		Run(fsm, code, token);
 		Host.Frame();
 		gp.ServerAuthCode = gp.OAuthToken = null;
 		PlayMakerFSM refused = Run(new getAuthorizationCode { webClientAppID = "client-1", AuthorizationCode = new FsmString(), success = Ev("CODE") }, new getOAuthToken { oAuthToken = new FsmString(), scopes = new FsmString[0], success = Ev("TOKEN") });
 		Host.Frame();
 		Assert.DoesNotContain("CODE", refused.Events);
 		Assert.Equal(new[] { "4/auth-code", "ya29.token", "none" }, new[] { code.AuthorizationCode.Value, token.oAuthToken.Value, avatar.googleURL.Value });
-		Assert.Equal(new[] { "oauth2:email profile", "oauth2:" }, gp.TokenScopes);
+		Assert.Equal(new[] { "oauth2:email profile", "oauth2:email profile", "oauth2:" }, gp.TokenScopes);
 		SignIn();
 		Run(fsm, avatar);
 		Assert.Equal("http://pics/g1-large", avatar.googleURL.Value);

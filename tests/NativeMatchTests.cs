@@ -153,10 +153,15 @@ public class NativeMatchTests : HostTest
 		auto.Alive = false;
 		PlayMakerFSM fsm = Run(scene.online, new UpdateMatchData { gameID = "m1", gameData = "done", finishMatch = true, automatch = false, nextPlayerIndex = 0, success = Ev("FINISHED"), fail = Ev("FAILED") });
 		Assert.Equal(new[] { UM_TBM_Outcome.WON, UM_TBM_Outcome.LOST }, match.Participants.Select(p => p.Outcome));
+		PlayerData first = scene.players[0].GetComponent<PlayerData>();
+		first.Alive = false;
 		auto.Alive = true;
 		Run(fsm, new UpdateMatchData { gameID = "m1", gameData = "done", finishMatch = true, automatch = false, nextPlayerIndex = 0, success = Ev("FINISHED"), fail = Ev("FAILED") });
+		Assert.Equal(new[] { UM_TBM_Outcome.LOST, UM_TBM_Outcome.WON }, match.Participants.Select(p => p.Outcome));
+		first.Alive = true;
+		Run(fsm, new UpdateMatchData { gameID = "m1", gameData = "done", finishMatch = true, automatch = false, nextPlayerIndex = 0, success = Ev("FINISHED"), fail = Ev("FAILED") });
 		Assert.Equal(new[] { UM_TBM_Outcome.TIED, UM_TBM_Outcome.TIED }, match.Participants.Select(p => p.Outcome));
-		Assert.Equal(new[] { "FINISHED", "FINISHED" }, fsm.Events);
+		Assert.Equal(new[] { "FINISHED", "FINISHED", "FINISHED" }, fsm.Events);
 	}
 
 	[Fact]

@@ -378,6 +378,10 @@ public class PresentationTests : HostTest
 		Run(fsm, new UpdateGameEndText { playerObject = a.gameObject, panelObject = panel, gameMode = "Multiplayer", winCondition = "Last", reference = "Ranking" });
 		Assert.Equal("[666666]It's a tie![-]", Text(panel, "Label - Title"));
 		Assert.Equal("[666666][FF0000]Ann[-] and [666666][000000]Bo[-]\nare joint winners![-]", Text(panel, "Label - Message"));
+		// A player with no path has travelled nothing, as the leader has here.
+		b.PlayerPath = null;
+		Run(fsm, new UpdateGameEndText { playerObject = a.gameObject, panelObject = panel, gameMode = "Multiplayer", winCondition = "Longest", reference = "Ranking" });
+		Assert.Equal("[666666]It's a tie![-]", Text(panel, "Label - Title"));
 	}
 
 	[Fact]
