@@ -424,6 +424,13 @@ namespace HutongGames.PlayMaker.Actions
 				Matchmaker.FinishMatch(gameID.Value, data, participantResults.ToArray());
 			}
 		}
+
+		public override void OnExit()
+		{
+			Matchmaker.TurnEndedEvent -= HandleActionTurnEnded;
+			GooglePlayTBM.ActionMatchTurnFinished -= GPTurnFinsihed;
+			Matchmaker.MatchUpdatedEvent -= MatchUpdated;
+		}
 		
 		
 		/// <summary>

@@ -43,6 +43,8 @@ namespace HutongGames.PlayMaker.Actions
 		{	
 				TBData = manager.Value.GetComponent<NativeTurnbasedData>();
 					
+				// Detached first, so entering again before the reply still attaches the handler once.
+				Matchmaker.MatchFoundEvent -= ActionRematchFound;
 				Matchmaker.MatchFoundEvent += ActionRematchFound;
 				Debug.Log("Manager: " + TBData.gameObject.name);
 				Debug.Log("Rematching: " + matchID.Value);
