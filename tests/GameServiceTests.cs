@@ -89,9 +89,8 @@ public class GameServiceTests : HostTest
 		nativeScoreboard board = new nativeScoreboard();
 		board.Reset();
 		board.androidBoard = "board"; board.boardSize = 2; board.friendsOnly = false; board.playerRef = new FsmInt(); board.failed = Ev("FAILED"); board.success = Ev("OK");
-		PlayMakerFSM[] fsms = new FsmStateAction[] { new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") }, board,
-			new getNativeFriends { friendCount = new FsmInt(), IDArray = new FsmArray(), failed = Ev("FAILED"), success = Ev("FRIENDS") } }
-			.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
+		PlayMakerFSM[] fsms = EnteredThenLeft(new gameServiceGetFriends { success = Ev("LOADED"), fail = Ev("FAILED") }, board,
+			new getNativeFriends { friendCount = new FsmInt(), IDArray = new FsmArray(), failed = Ev("FAILED"), success = Ev("FRIENDS") });
 		Host.Frame();
 		Assert.All(fsms, f => Assert.Equal(new[] { "BACK" }, f.Events));
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,12 @@ public abstract class HostTest
 	}
 
 	protected static PlayMakerFSM Run(params FsmStateAction[] actions) { return Run(Fsm(), actions); }
+
+	// Each action enters a state on an FSM of its own, which another event then leaves before any reply.
+	protected static PlayMakerFSM[] EnteredThenLeft(params FsmStateAction[] actions)
+	{
+		return actions.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
+	}
 
 	protected static GameObject Child(GameObject parent, string name)
 	{

@@ -262,12 +262,11 @@ public class NativeMatchTests : HostTest
 	public void ActionsLeftBeforeTheirReplyHearNothingLater()
 	{
 		match.AutoMatchSlots = 1;
-		FsmStateAction[] waiting = { new ShowMatchMakingUI { manager = scene.online.gameObject, minPlayers = 2, maxPlayers = 2, success = Ev("FOUND"), fail = Ev("FAILED"), cancel = Ev("CANCEL") },
+		PlayMakerFSM[] fsms = EnteredThenLeft(new ShowMatchMakingUI { manager = scene.online.gameObject, minPlayers = 2, maxPlayers = 2, success = Ev("FOUND"), fail = Ev("FAILED"), cancel = Ev("CANCEL") },
 			new ShowMultiplayerInbox { manager = scene.online.gameObject, success = Ev("ACCEPTED"), fail = Ev("FAILED"), cancel = Ev("CLOSED") },
 			new handleAutoMatch { manager = Target(scene.online.gameObject), success = Ev("SEATED"), fail = Ev("FAILED") },
 			new listenForMatchListUpdates { update = Ev("LIST") },
-			new listenForUpdates { manager = Target(scene.online.gameObject), currentMatchOnly = true, newData = new FsmString(), notMyTurn = new FsmBool(), success = Ev("UPDATED"), error = Ev("ERROR") } };
-		PlayMakerFSM[] fsms = waiting.Select(a => { PlayMakerFSM f = Fsm(); f.EnterState(a); f.SendEvent("BACK"); return f; }).ToArray();
+			new listenForUpdates { manager = Target(scene.online.gameObject), currentMatchOnly = true, newData = new FsmString(), notMyTurn = new FsmBool(), success = Ev("UPDATED"), error = Ev("ERROR") });
 		Matchmaker.TakeTurnAs("m1", "777,4020,!22,HI23", "p_1");
 		Host.Frame();
 		Assert.All(fsms, f => Assert.Equal(new[] { "BACK" }, f.Events));
