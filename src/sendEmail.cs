@@ -31,6 +31,9 @@ namespace HutongGames.PlayMaker.Actions
 		[Tooltip("...or just grab the screen.")]
 		public FsmBool screenShot;
 
+		// The image the last send captured, released when the next capture replaces it.
+		Texture2D capture;
+
 
 
 
@@ -60,7 +63,8 @@ namespace HutongGames.PlayMaker.Actions
 				// active first.
 				RenderTexture previous = RenderTexture.active;
 				RenderTexture.active = rt;
-				attachedImage = new Texture2D(rt.width,rt.height,TextureFormat.RGB24,false);
+				Object.Destroy(capture);
+				capture = attachedImage = new Texture2D(rt.width,rt.height,TextureFormat.RGB24,false);
 				attachedImage.ReadPixels(new Rect(0,0,rt.width,rt.height),0,0);
 				RenderTexture.active = previous;
 				attachedImage.Apply();
@@ -69,7 +73,8 @@ namespace HutongGames.PlayMaker.Actions
 
 			if(screenShot.Value)
 			{
-				attachedImage = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
+				Object.Destroy(capture);
+				capture = attachedImage = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
 				attachedImage.ReadPixels(new Rect(0,0,Screen.width,Screen.height),0,0);
 				attachedImage.Apply();
 				UM_ShareUtility.SendMail(subject.Value,body.Value,address.Value,attachedImage);
