@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using Zalsania.JSON;
+using Boomlagoon.JSON;
 
-namespace Zalsania.JSON
+namespace Boomlagoon.JSON
 {
 	/// <summary>
 	/// Members take implicit values 0 to 5; reordering changes stored numbers.
