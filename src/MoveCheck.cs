@@ -38,9 +38,7 @@ namespace HutongGames.PlayMaker.Actions
             GameObject moveBank = Fsm.GetOwnerDefaultTarget(moveBankObject);
             MoveBank bank = moveBank.GetComponent<MoveBank>();
             float testrotation = tileObject.Value.transform.localEulerAngles.y;
-            // The local legal flag runs inverted: a match turns it false, and the output is its
-            // negation.
-            bool none = true; bool legal = true;
+            bool none = true; bool illegal = true;
             float angle = 0;
             foreach (MoveBank.move move in bank.moves)
             {
@@ -52,13 +50,13 @@ namespace HutongGames.PlayMaker.Actions
                     angle = move.angle - testrotation;
                     if (angle < 0) { angle *= -1; }
                     if (angle > 180) { angle = 360 - angle; }
-                    if (angle < 2 && move.survive) { legal = false; }
+                    if (angle < 2 && move.survive) { illegal = false; }
                 }
             }
 
             // With no surviving move, any rotation is reported as legal.
-            if (none && legal) { legal = false; }
-            this.legal.Value = !legal;
+            if (none && illegal) { illegal = false; }
+            legal.Value = !illegal;
             Finish();
         }
     }
