@@ -36,7 +36,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter ()
 		{
-			DoIsVisible ();
+			DoIsActive ();
 			
 			// With everyFrame set, the event is sent again on every update.
 			if (!everyFrame) {
@@ -46,23 +46,23 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnUpdate ()
 		{
-			DoIsVisible ();
+			DoIsActive ();
 		}
 		
 		/// <summary>
 		/// activeSelf is the object's own flag, so a child of an inactive parent still counts as
 		/// active. A missing target sends no event and leaves storeResult unchanged.
 		/// </summary>
-		void DoIsVisible ()
+		void DoIsActive ()
 		{
 			var go = Fsm.GetOwnerDefaultTarget (gameObject);
 			if (go == null) {
 				return;
 			}
-			bool isVisible = go.activeSelf;
-			storeResult.Value = isVisible;
+			bool isActive = go.activeSelf;
+			storeResult.Value = isActive;
 			
-			Fsm.Event (isVisible ? trueEvent : falseEvent);
+			Fsm.Event (isActive ? trueEvent : falseEvent);
 		}
 	}
 }
