@@ -24,28 +24,25 @@ public class MoveBank : MonoBehaviour {
 		public int loopsNext;
 		public float lengthNext;
 
-		/// <summary>
-		/// Arguments map in order to the fields above, p1 to tile through p18 to lengthNext.
-		/// </summary>
-		public move(GameObject p1, float p2, float p3, int p4, int p5, int p6, bool p7, int p8, int p9, bool p10, float p11, float p12, float p13, float p14, int p15, int p16, int p17, float p18) {
-			this.tile=p1; 
-			this.angle=p2; 
-			this.length=p3; 
-			this.loops=p4;
-			this.ownedLoops=p5;
-			this.freeLoops=p6;
-			this.survive=p7;
-			this.opponentsMoved=p8;
-			this.opponentsKilled=p9;
-			this.threatened=p10;
-			this.centreDistance=p11;
-			this.opponentDistance=p12;
-			this.surviveNext=p13;
-			this.threatenedNext=p14;
-			this.movedNext=p15;
-			this.killedNext=p16;
-			this.loopsNext=p17;
-			this.lengthNext=p18;
+		public move(GameObject tile, float angle, float length, int loops, int ownedLoops, int freeLoops, bool survive, int opponentsMoved, int opponentsKilled, bool threatened, float centreDistance, float opponentDistance, float surviveNext, float threatenedNext, int movedNext, int killedNext, int loopsNext, float lengthNext) {
+			this.tile=tile; 
+			this.angle=angle; 
+			this.length=length; 
+			this.loops=loops;
+			this.ownedLoops=ownedLoops;
+			this.freeLoops=freeLoops;
+			this.survive=survive;
+			this.opponentsMoved=opponentsMoved;
+			this.opponentsKilled=opponentsKilled;
+			this.threatened=threatened;
+			this.centreDistance=centreDistance;
+			this.opponentDistance=opponentDistance;
+			this.surviveNext=surviveNext;
+			this.threatenedNext=threatenedNext;
+			this.movedNext=movedNext;
+			this.killedNext=killedNext;
+			this.loopsNext=loopsNext;
+			this.lengthNext=lengthNext;
 		}
 	}
 	
@@ -78,12 +75,12 @@ public class MoveBank : MonoBehaviour {
 	/// the title.
 	/// </summary>
 	public void dumpAll(string Title) {
-		int meep = moves.Count;
+		int count = moves.Count;
 		int i = 0;
 		string debugMsg = Title + "\n";
-		while (i<meep) {
+		while (i<count) {
 			debugMsg += moveMsg(i);
-			if (i<meep-1)
+			if (i<count-1)
 				debugMsg +=  "\n";
 			i++;
 		}
