@@ -20,23 +20,22 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter(){
 			
-			int _ = 0; 
+			int randomNumber = 0; 
 
 			if (!shortGUID.Value) {
 
 				// [1] Full 8 Characters + Random Padding
 
-				_ = UnityEngine.Random.Range (0, 9999);
+				randomNumber = UnityEngine.Random.Range (0, 9999);
 
 				// Seconds since 1 January of the current local year, then four random digits;
 				// midnight on 2 January gives 86400, so 00086400 plus e.g. 0042.
-				int NOW_YEAR_FIRST = DateTime.Now.Year;
-				DateTime NOW_YEAR_DATE = new DateTime (NOW_YEAR_FIRST, 1, 1, 0, 0, 0);
+				DateTime yearStart = new DateTime (DateTime.Now.Year, 1, 1, 0, 0, 0);
 
-				double _timeDifference = (DateTime.Now - NOW_YEAR_DATE).TotalSeconds;
+				double timeDifference = (DateTime.Now - yearStart).TotalSeconds;
 
-				GUID.Value = _timeDifference.ToString ("00000000");
-				GUID.Value = GUID.Value + _.ToString ("0000");
+				GUID.Value = timeDifference.ToString ("00000000");
+				GUID.Value = GUID.Value + randomNumber.ToString ("0000");
 
 			} 
 
@@ -44,9 +43,9 @@ namespace HutongGames.PlayMaker.Actions
 				
 				// [2] Random 3 Digits 
 
-				_ = UnityEngine.Random.Range (0, 999);
+				randomNumber = UnityEngine.Random.Range (0, 999);
 				// Three digits with leading zeros, e.g. 7 gives 007.
-				GUID.Value = _.ToString ("000");
+				GUID.Value = randomNumber.ToString ("000");
 			}
 
 			Finish ();
