@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker.Actions
 		public void DoArrayListCheck() {
 			if(!isProxyValid()) return;
 			
-			int i = proxy.arrayList.Count;
+			int playerCount = proxy.arrayList.Count;
 			int j = 0;
 			
 			GameObject player = null; 
@@ -79,7 +79,7 @@ namespace HutongGames.PlayMaker.Actions
 			dragonTileOut.Value = false;
 			dragonHolderSlot.Value = 0;
 			
-			for (j = 0; j < i; j++)
+			for (j = 0; j < playerCount; j++)
 			{
 				player = proxy.arrayList[j] as GameObject;
 				
