@@ -15,7 +15,7 @@ public class LoadingScreen : MonoBehaviour {
 		float height = Screen.height;
 		// Bar length at full progress, e.g. 16:9 gives 1.778 × 9.65 ≈ 17.2.
 		Scale = width/height * AspectMod;
-		SyncLoadLevel("Tsuro");
+		AsyncLoadLevel("Tsuro");
 	}
 	// Update is called once per frame
 	void Update () {
@@ -24,7 +24,7 @@ public class LoadingScreen : MonoBehaviour {
 			LoadingBar.transform.localScale = new Vector3 (async.progress * Scale, 0.1f, 1);
 	}
 
-	void SyncLoadLevel(string levelName) {
+	void AsyncLoadLevel(string levelName) {
 		async = Application.LoadLevelAsync(levelName);
 		StartCoroutine(Load());
     }

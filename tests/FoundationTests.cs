@@ -240,7 +240,7 @@ public class FoundationTests : HostTest
 		Host.Frame();
 		Assert.Equal(0f, bar.transform.localScale.x);
 		Host.Frame();
-		Assert.Equal(1600f / 900f * 9.65f, bar.transform.localScale.x, 4);
+		Assert.Equal(1600f / 900f * screen.AspectMod, bar.transform.localScale.x, 4);
 	}
 
 	[Fact]
