@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker.Actions
 			float defaultAspect = 1.7777778f;
 			
 			// Get the device's aspect.
-			float deviceAspect = (float)camera.Value.GetComponent<Camera>().aspect;
+			float deviceAspect = camera.Value.GetComponent<Camera>().aspect;
 			
 			float newFieldOfView = ((defaultAspect/deviceAspect) * defaultFOV.Value);
 			
