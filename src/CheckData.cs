@@ -26,8 +26,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		
 		/// <summary>
-		/// Fields are read by fixed position. Header character 0 is the current player, 1 is the
-		/// dragon value and 2 is the player count. Malformed data throws.
+		/// Fields are read by fixed position. Header character 0 is the turn, 1 is the win mode (a
+		/// letter once the game is over) and 2 is the player count. Malformed data throws.
 		/// </summary>
 		public override void OnEnter() {
 			int i = 0;
@@ -38,9 +38,9 @@ namespace HutongGames.PlayMaker.Actions
 			// Get the player count.
 			int playerCount = Int32.Parse(dataSplit[1].Substring(2, 1));
 
-			// Get the dragon tile.
-			int dragonTileVal = base64.decodeQuick(dataSplit[1].Substring(1, 1));
-			bool dragonTileRare = (dragonTileVal > 5);
+			// Get the win mode.
+			int winMode = base64.decodeQuick(dataSplit[1].Substring(1, 1));
+			bool gameOver = (winMode > 5);
 
 			// Create an array of player alive.
 			int[] tilesBegone = new int[playerCount];
@@ -54,9 +54,8 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			i = 0;
 
-			// Get Current Player.
-			int myPlayer = 0;
-			myPlayer = base64.decodeQuick(dataSplit[1].Substring(0, 1));
+			// Get the turn.
+			int turn = base64.decodeQuick(dataSplit[1].Substring(0, 1));
 
 
 			// Get the count of tiles played based on the ! symbols.
@@ -85,18 +84,18 @@ namespace HutongGames.PlayMaker.Actions
 			
 			//Start crunching...
 			bool check = true;
-			bool zerroType = false;
-			string numType;
+			bool zeroPlace = false;
+			string place;
 			// Once any tile shows place "0", a later nonzero place fails the check.
-			if(myPlayer > 0) {
+			if(turn > 0) {
 				for (i = 0; i < 36; i++)
 				{
-					numType = tileData[i].Substring(1, 1);
+					place = tileData[i].Substring(1, 1);
 					
-					if(numType == "0") {
-						zerroType = true;
+					if(place == "0") {
+						zeroPlace = true;
 					} else {
-						if(zerroType) {
+						if(zeroPlace) {
 							//We shouldn't get here...
 							check = false;
 							errorMessage.Value = "Data out of sync. :(";
@@ -133,7 +132,7 @@ namespace HutongGames.PlayMaker.Actions
 				
 				// Without a dragon holder, each alive player must hold at least 3 tiles, but only
 				// while enough tiles remain undealt.
-				if(!dragonLocTrue && myPlayer > 1 && tilesOnBoard < 35 - (3 * alive) && !dragonTileRare) {
+				if(!dragonLocTrue && turn > 1 && tilesOnBoard < 35 - (3 * alive) && !gameOver) {
 					for (i = 0; i < playerCount; i++) {
 						if(playerAlive[i] && tilesBegone[i] < 3){
 							check = false;
@@ -181,7 +180,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			
 			Debug.Log ("Players = "+playerCount);
-			Debug.Log ("Turn = "+myPlayer);
+			Debug.Log ("Turn = "+turn);
 			Debug.Log ("Tiles Placed = "+tilesPlaced +"\nTiles On Board = "+tilesOnBoard);
 			Debug.Log ("Tile Data:\n"+string.Join("\n", tileData));
 
