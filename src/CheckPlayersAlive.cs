@@ -32,12 +32,12 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		
 		/// <summary>
-		/// allDead becomes true when at least one player with AI None is alive. That case sends
+		/// humanAlive becomes true when at least one player with AI None is alive. That case sends
 		/// eventAlive. AI players are ignored, and no children gives eventDead.
 		/// </summary>
 		public override void OnEnter()
 		{
-			bool allDead = false;
+			bool humanAlive = false;
 				
 			// Every child must carry a PlayerData component.
 			foreach(Transform child in playersObject.Value.transform)
@@ -46,12 +46,12 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if (child.gameObject.GetComponent<PlayerData>().Alive)
 					{
-						allDead = true;
+						humanAlive = true;
 					}
 				}
 			}
 
-			if (allDead) 
+			if (humanAlive) 
 			{
 				Fsm.Event(eventTarget, eventAlive);
 			} else {
