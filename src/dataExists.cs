@@ -62,28 +62,28 @@ namespace HutongGames.PlayMaker.Actions
 			GameObject rBOb = Fsm.GetOwnerDefaultTarget(requestBankObject);
 			requestBank rB = rBOb.GetComponent<requestBank>();
 			
-			bool exists=false;
-			bool existsInNormalBank = false;
+			bool existsInGIPs=false;
+			bool existsInBank = false;
 			
 			// Request IDs match by substring, so a partial ID finds the first stored ID containing
 			// it, and requestID is then overwritten with that full ID.
 			if(requestID.Value != null && requestID.Value!= string.Empty)
 			{
 				// GIPs are searched first; a hit there also counts as being in the bank.
-				exists = rB.GIPs.Exists (g => g.requestID.Contains(requestID.Value));
+				existsInGIPs = rB.GIPs.Exists (g => g.requestID.Contains(requestID.Value));
 				
-				if(!exists)
+				if(!existsInGIPs)
 				{
 				
-					existsInNormalBank = rB.requests.Exists (g => g.requestID.Contains(requestID.Value));
-				if(existsInNormalBank)
+					existsInBank = rB.requests.Exists (g => g.requestID.Contains(requestID.Value));
+				if(existsInBank)
 				{
 				requestID.Value = rB.requests.Find (g => g.requestID.Contains(requestID.Value)).requestID;
 				}
 				}
 				else
 				{
-					existsInNormalBank = true;
+					existsInBank = true;
 					requestID.Value = rB.GIPs.Find (g => g.requestID.Contains(requestID.Value)).requestID;
 				}
 				
@@ -93,25 +93,25 @@ namespace HutongGames.PlayMaker.Actions
 			// When a game ID is given, its result replaces whatever the request ID search found.
 			if(gameID.Value != null && gameID.Value!= string.Empty)
 			{
-			exists = rB.GIPs.Exists (g => g.gameID == gameID.Value);
+			existsInGIPs = rB.GIPs.Exists (g => g.gameID == gameID.Value);
 			
-			if(!exists)
+			if(!existsInGIPs)
 			{
 				
-					existsInNormalBank = rB.requests.Exists (g => g.gameID == gameID.Value);
+					existsInBank = rB.requests.Exists (g => g.gameID == gameID.Value);
 			}
 			else
 			{
-				existsInNormalBank = true;
+				existsInBank = true;
 				
 			}
 			
 			}
 			
-			isGIP.Value =exists;
+			isGIP.Value =existsInGIPs;
 			
 			// With both IDs null or empty nothing is searched and notInBank fires.
-			if(existsInNormalBank)
+			if(existsInBank)
 			{
 				if(inBank!=null){Fsm.Event (inBank);}
 				
