@@ -45,11 +45,11 @@ namespace HutongGames.PlayMaker.Actions
 			Transform children = playerFolder.Value.transform;
 			Transform thisChild = null;
 
-			int childCount = 0;
+			int childIndex = 0;
 			
-			for (childCount = 0; childCount < children.childCount; childCount++)
+			for (childIndex = 0; childIndex < children.childCount; childIndex++)
 			{
-				thisChild = children.GetChild(childCount);
+				thisChild = children.GetChild(childIndex);
 				if(thisChild.name != "Player 1") {
 					AIType theirAI = thisChild.GetComponent<PlayerData>().AI;
 					

@@ -83,7 +83,7 @@ namespace HutongGames.PlayMaker.Actions
 			//We assume we're sorted!
 			int sameCount = 1;
 			int i = 0;
-			int j = proxy.arrayList.Count;
+			int playerCount = proxy.arrayList.Count;
 			bool isWinning = false;
 			
 			bool dead = false;
@@ -102,7 +102,7 @@ namespace HutongGames.PlayMaker.Actions
 				switch(winCondition.Value) {
 					case "Last":
 						// We skip the first entry since it is the leading player.
-						for(i = 1; i < j; i++) {
+						for(i = 1; i < playerCount; i++) {
 							oppo = proxy.arrayList[i] as GameObject;
 							if(oppo.GetComponent<PlayerData>().Alive) {
 								sameCount ++;
@@ -111,7 +111,7 @@ namespace HutongGames.PlayMaker.Actions
 						break;
 						
 					case "Longest":
-						for(i = 1; i < j; i++) {
+						for(i = 1; i < playerCount; i++) {
 							oppo = proxy.arrayList[i] as GameObject;
 							// Math.Round rounds to even by default, so lengths of 4.6 and 5.4 both
 							// become 5 and tie.
@@ -122,7 +122,7 @@ namespace HutongGames.PlayMaker.Actions
 						break;
 						
 					case "Most":
-						for(i = 1; i < j; i++) {
+						for(i = 1; i < playerCount; i++) {
 							oppo = proxy.arrayList[i] as GameObject;
 							if(oppo.GetComponent<PlayerData>().Loops == player.GetComponent<PlayerData>().Loops) {
 								sameCount ++;
@@ -148,7 +148,7 @@ namespace HutongGames.PlayMaker.Actions
 								dead = true;
 								deadTiles = player.GetComponent<PlayerData>().Tiles;
 								
-								for(i = 1; i < j; i++) {
+								for(i = 1; i < playerCount; i++) {
 									oppo = proxy.arrayList[i] as GameObject;
 									newTiles = oppo.GetComponent<PlayerData>().Tiles;
 									if(deadTiles <= newTiles) {
