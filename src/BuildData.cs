@@ -143,7 +143,7 @@ namespace HutongGames.PlayMaker.Actions
 			if(!update) {
 				for (i = 0 ; i < players ; i++) {
 					
-					string targetID = ((object[])onlinePlayers.Values)[i] as string;
+					string targetID = onlinePlayers.Values[i] as string;
 					
 					if(targetID != senderID.Value) {
 						data.Append(targetID);
