@@ -113,10 +113,10 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public void TweenDone(TweenEvent data)
 		{
-			cachedObject = ((object[])data.parms)[0] as GameObject;
+			cachedObject = data.parms[0] as GameObject;
 			
 			if (autoDestroy.Value) { Object.Destroy(cachedObject); }
-			if (reappear.Value) {  (((object[])data.parms)[1] as GameObject).GetComponent<MeshRenderer>().enabled = true; }
+			if (reappear.Value) {  (data.parms[1] as GameObject).GetComponent<MeshRenderer>().enabled = true; }
 
  			Fsm.Event(eventTarget, sendEvent);
 		}

@@ -147,9 +147,9 @@ namespace HutongGames.PlayMaker.Actions
 		public void TweenDone(TweenEvent data)
 		{
 
-			cachedObject = ((object[])data.parms)[0] as GameObject;
-			bool wantShadow = ((bool)((object[])data.parms)[1]);
-			bool shadowAtEnd  = ((bool)((object[])data.parms)[2]);
+			cachedObject = data.parms[0] as GameObject;
+			bool wantShadow = (bool)data.parms[1];
+			bool shadowAtEnd  = (bool)data.parms[2];
 
 			if (wantShadow){
 				if (shadowAtEnd){

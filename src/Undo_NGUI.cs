@@ -115,7 +115,7 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public void TweenDone(Holoville.HOTween.TweenEvent data)
         {
-            cachedObject = (data.parms as object[])[0] as GameObject;
+            cachedObject = data.parms[0] as GameObject;
 
             if (autoDisable.Value) cachedObject.SetActive(false);
 
@@ -260,7 +260,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public void TweenDone(Holoville.HOTween.TweenEvent data)
         {
-            cachedObject = (data.parms as object[])[0] as GameObject;
+            cachedObject = data.parms[0] as GameObject;
 
             if (autoDisable.Value) cachedObject.SetActive(false);
 
