@@ -57,7 +57,7 @@ namespace HutongGames.PlayMaker.Actions
 			// The third character is a factor out of 64 of the spline length: 16 gives 16/64 =
 			// 0.25 of it.
 			int distanceFactor = base64.decodeQuick(theSplit.Value.Substring(2,1));
-            float splineDistance = (float)distanceFactor / 64f;
+            float splineDistance = distanceFactor / 64f;
 
 			// theSpline is cleared, then set when a name matches; with no spline the distance is 0.
 			if(theSpline.Value!=null)

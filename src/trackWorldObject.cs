@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
 			root = GameObject.Find ("UI Root");
 			// Converts pixels to UI units; e.g. manualHeight 720 on a 1440-pixel-high screen gives
 			// 0.5.
-			scale = (float)((float)root.GetComponent<UIRoot> ().manualHeight / (float)Screen.height);
+			scale = (float)root.GetComponent<UIRoot> ().manualHeight / Screen.height;
 
 			// Do track once.
 			track();

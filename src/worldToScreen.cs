@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
 			root = GameObject.Find ("UI Root");
 			// Pixels-to-UI factor from the UI Root's manual height; e.g. 1080 on a 2160-pixel-high
 			// screen gives 0.5.
-			scale = (float)((float)root.GetComponent<UIRoot> ().manualHeight / (float)Screen.height);
+			scale = (float)root.GetComponent<UIRoot> ().manualHeight / Screen.height;
 
 			// Do track once.
 			track();
