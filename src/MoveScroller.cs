@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            moveScroler();
+            moveScroller();
             if (!everyFrame)
             {
                 Finish();
@@ -37,10 +37,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            moveScroler();
+            moveScroller();
         }
 
-        private void moveScroler()
+        private void moveScroller()
         {
             targetObject.Value.GetComponent<UIScrollView>().MoveRelative(targetPosition.Value);
         }

@@ -23,7 +23,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            moveScroler();
+            resetScroller();
             if (!everyFrame)
             {
                 Finish();
@@ -33,10 +33,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            moveScroler();
+            resetScroller();
         }
 
-        private void moveScroler()
+        private void resetScroller()
         {
             targetObject.Value.GetComponent<UIScrollView>().ResetPosition();
         }
