@@ -64,12 +64,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // tLoops counts loops on the path, tLoops2 counts free loops and tLoops3 counts owned
-            // or already seen loops. They are added to the outputs at the end, never assigned to
-            // them.
-            int tLoops = 0;
-            int tLoops2 = 0;
-            int tLoops3 = 0;
+            // tileLoops counts loops on the path, tileFreeLoops counts free loops and tileOwnedLoops
+            // counts owned or already seen loops. They are added to the outputs at the end, never
+            // assigned to them.
+            int tileLoops = 0;
+            int tileFreeLoops = 0;
+            int tileOwnedLoops = 0;
 
             PlayMakerFSM loop, multi;
 
@@ -97,7 +97,7 @@ namespace HutongGames.PlayMaker.Actions
                     // A loop node is counted only when it lies on the current path.
                     if (onSpline(loopObject.gameObject, pathObject.Value))
                     {
-                        ++tLoops;
+                        ++tileLoops;
                         if (loop.FsmVariables.GetFsmGameObject("Owner").Value == null)
                         {
                             if (!secondTile.Value)
@@ -107,12 +107,12 @@ namespace HutongGames.PlayMaker.Actions
                                 // of being added again.
                                 if (!moveBank.GetComponent<MoveBank>().newLoops.Contains(loopObject.gameObject))
                                 {
-                                    ++tLoops2;
+                                    ++tileFreeLoops;
                                     moveBank.GetComponent<MoveBank>().newLoops.Add(loopObject.gameObject);
                                 }
                                 else
                                 {
-                                    --tLoops2; ++tLoops3;
+                                    --tileFreeLoops; ++tileOwnedLoops;
 
                                 }
                             }
@@ -120,19 +120,19 @@ namespace HutongGames.PlayMaker.Actions
                             {
                                 if (!moveBank.GetComponent<MoveBank>().newLoops2.Contains(loopObject.gameObject))
                                 {
-                                    ++tLoops2;
+                                    ++tileFreeLoops;
                                     moveBank.GetComponent<MoveBank>().newLoops2.Add(loopObject.gameObject);
                                 }
                                 else
                                 {
-                                    --tLoops2; ++tLoops3;
+                                    --tileFreeLoops; ++tileOwnedLoops;
 
                                 }
                             }
                         }
                         if (loop.FsmVariables.GetFsmGameObject("Owner").Value == playerObject.Value)
                         {
-                            ++tLoops3;
+                            ++tileOwnedLoops;
                         }
 
                     }
@@ -141,41 +141,41 @@ namespace HutongGames.PlayMaker.Actions
                 // Multi nodes are not tested against the path, and each one adds three loops.
                 if(multi != null)
                 {
-                    tLoops += 3;
+                    tileLoops += 3;
                     // Owner slots are read in order 01, 02, 03, and reading stops at the first
                     // empty slot. That slot decides the free credit of 3, 2 or 1. Example: Owner01
                     // is this player and Owner02 is empty, so owned gets +1 and free gets +2.
                     if (multi.FsmVariables.GetFsmGameObject("Owner01").Value == null)
                     {
-                        tLoops2 += 3;
+                        tileFreeLoops += 3;
                     }
                     else
                     {
                         if (multi.FsmVariables.GetFsmGameObject("Owner01").Value == playerObject.Value)
                         {
-                            ++tLoops3;
+                            ++tileOwnedLoops;
                         }
 
                         if (multi.FsmVariables.GetFsmGameObject("Owner02").Value == null)
                         {
-                            tLoops2 += 2;
+                            tileFreeLoops += 2;
                         }
                         else
                         {
                             if (multi.FsmVariables.GetFsmGameObject("Owner02").Value == playerObject.Value)
                             {
-                                ++tLoops3;
+                                ++tileOwnedLoops;
                             }
 
                             if (multi.FsmVariables.GetFsmGameObject("Owner03").Value == null)
                             {
-                                tLoops2 += 1;
+                                tileFreeLoops += 1;
                             }
                             else
                             {
                                 if (multi.FsmVariables.GetFsmGameObject("Owner03").Value == playerObject.Value)
                                 {
-                                    ++tLoops3;
+                                    ++tileOwnedLoops;
                                 }
                             }
                         }
@@ -190,9 +190,9 @@ namespace HutongGames.PlayMaker.Actions
                         }
                         else
                         {
-                            --tLoops2;
-                            tLoops = 0;
-                            ++tLoops3;
+                            --tileFreeLoops;
+                            tileLoops = 0;
+                            ++tileOwnedLoops;
                         }
                     }
                     else
@@ -203,9 +203,9 @@ namespace HutongGames.PlayMaker.Actions
                         }
                         else
                         {
-                            --tLoops2;
-                            tLoops = 0;
-                            ++tLoops3;
+                            --tileFreeLoops;
+                            tileLoops = 0;
+                            ++tileOwnedLoops;
                         }
                     }
 
@@ -215,9 +215,9 @@ namespace HutongGames.PlayMaker.Actions
 
             // These are accumulated, so callers must zero the outputs before assessing the first
             // tile.
-            loops.Value = loops.Value + tLoops;
-            freeLoops.Value = freeLoops.Value + tLoops2;
-            ownedLoops.Value = ownedLoops.Value + tLoops3;
+            loops.Value = loops.Value + tileLoops;
+            freeLoops.Value = freeLoops.Value + tileFreeLoops;
+            ownedLoops.Value = ownedLoops.Value + tileOwnedLoops;
 
             Finish();
         }
@@ -236,10 +236,10 @@ namespace HutongGames.PlayMaker.Actions
             Vector3 loopPos = loopObject.transform.position;
 
             //Find the nearest point on the path to the loop.
-            float length = path.GetNearestPointTF(loopPos);
+            float tf = path.GetNearestPointTF(loopPos);
             // GetNearestPointTF returns a spline TF parameter, not a distance. Interpolate turns
             // it back into a world position.
-            Vector3 nearestPos = path.Interpolate(length);
+            Vector3 nearestPos = path.Interpolate(tf);
 
             //Find the distance between the loop and the path.
             float distance = Vector3.Distance(loopPos, nearestPos);
