@@ -64,8 +64,8 @@ namespace HutongGames.PlayMaker.Actions
 				}
 
 				// Generate the origin of the grid.
-				float halfSize = 0.0f;
-				float fullSize = 0.0f;
+				float offsetX = 0.0f;
+				float offsetY = 0.0f;
 				float gridSizeX = gridSize.Value;
 
 				Vector3 gridCenter = board.Value.transform.position + origin.Value + new Vector3 (gridSizeX/2, 0, -gridSizeX/2);
@@ -75,31 +75,31 @@ namespace HutongGames.PlayMaker.Actions
 				switch(player.Value.GetComponent<PlayerData>().PlayerStoneFacing) 
 				{
 				case "Up":
-					halfSize = 1 * gridSizeX;
-					fullSize = 0.5f * gridSizeX;
+					offsetX = 1 * gridSizeX;
+					offsetY = 0.5f * gridSizeX;
 					break;
 
 				case "Down":
-					halfSize = 1 * gridSizeX;
-					fullSize = 1.5f * gridSizeX;
+					offsetX = 1 * gridSizeX;
+					offsetY = 1.5f * gridSizeX;
 					break;
 
 				case "Left":
-					halfSize = 1.5f * gridSizeX;
-					fullSize = 1 * gridSizeX;
+					offsetX = 1.5f * gridSizeX;
+					offsetY = 1 * gridSizeX;
 					break;
 
 				case "Right":
-					halfSize = 0.5f * gridSizeX;
-					fullSize = 1 * gridSizeX;
+					offsetX = 0.5f * gridSizeX;
+					offsetY = 1 * gridSizeX;
 					break;
 				}
 
 				// Set the X and Y Coordinates.
-				player.Value.GetComponent<PlayerData>().PlayerStoneX = (int) (((playerStone.transform.position.z - gridCenter.z) + halfSize) / gridSizeX);
+				player.Value.GetComponent<PlayerData>().PlayerStoneX = (int) (((playerStone.transform.position.z - gridCenter.z) + offsetX) / gridSizeX);
 				// Y grows toward -x; the int cast truncates toward zero, so quotients of -0.9 and
 				// 0.9 both give 0.
-				player.Value.GetComponent<PlayerData>().PlayerStoneY = (int) (((gridCenter.x - playerStone.transform.position.x) + fullSize) / gridSizeX);
+				player.Value.GetComponent<PlayerData>().PlayerStoneY = (int) (((gridCenter.x - playerStone.transform.position.x) + offsetY) / gridSizeX);
 			}
 
 			Finish();
