@@ -66,14 +66,14 @@ namespace HutongGames.PlayMaker.Actions
 			if (!isProxyValid ())
 				return;
 
-			int playerNumber = proxy.arrayList.Count;
+			int playerCount = proxy.arrayList.Count;
 
 			// Create temporary arrays.
-			GameObject[] allPlayers = new GameObject[MAX_PLAYERS];
-			GameObject[] players = new GameObject[MAX_PLAYERS];
+			GameObject[] playerIcons = new GameObject[MAX_PLAYERS];
+			GameObject[] playerBackgrounds = new GameObject[MAX_PLAYERS];
 			GameObject[] playerLabels = new GameObject[MAX_PLAYERS];
 			GameObject playerObject = null;
-			GameObject sliderBackground = ((Transform) panelObject.Value.transform.parent).gameObject;
+			GameObject sliderBackground = panelObject.Value.transform.parent.gameObject;
 
 			// Set default variable values.
 			int i = 0;
@@ -96,42 +96,42 @@ namespace HutongGames.PlayMaker.Actions
 
 				if (childName == "Icon - Player 1") 
 				{
-					allPlayers [0] = childTransform.gameObject; 
+					playerIcons [0] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 2") 
 				{
-					allPlayers [1] = childTransform.gameObject; 
+					playerIcons [1] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 3") 
 				{
-					allPlayers [2] = childTransform.gameObject; 
+					playerIcons [2] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 4") 
 				{
-					allPlayers [3] = childTransform.gameObject; 
+					playerIcons [3] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 5") 
 				{
-					allPlayers [4] = childTransform.gameObject; 
+					playerIcons [4] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 6") 
 				{
-					allPlayers [5] = childTransform.gameObject; 
+					playerIcons [5] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 7") 
 				{
-					allPlayers [6] = childTransform.gameObject; 
+					playerIcons [6] = childTransform.gameObject; 
 				}
 
 				if (childName == "Icon - Player 8") 
 				{
-					allPlayers [7] = childTransform.gameObject; 
+					playerIcons [7] = childTransform.gameObject; 
 				}
 			}
 
@@ -140,7 +140,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// Each icon needs "Background" and "Label" children, which take the tint and the
 				// stats text.
-				panelTransform = allPlayers[i].transform;
+				panelTransform = playerIcons[i].transform;
 
 				for (j = 0; j < panelTransform.childCount; j++) 
 				{
@@ -149,7 +149,7 @@ namespace HutongGames.PlayMaker.Actions
 
 					if (childName == "Background") 
 					{
-						players [i] = childTransform.gameObject; 
+						playerBackgrounds [i] = childTransform.gameObject; 
 					}
 
 					if (childName == "Label") 
@@ -162,17 +162,17 @@ namespace HutongGames.PlayMaker.Actions
 			// Activate only the right number of players for the current game and update them.
 			for (i = 0; i < MAX_PLAYERS; i++) 
 			{
-				if (i < playerNumber) 
+				if (i < playerCount) 
 				{
 					// Activate players in this range.
-					allPlayers[i].SetActive (true);
+					playerIcons[i].SetActive (true);
 					// Slots revert to the GUI atlas sprite first, so a slot that showed a photo
 					// before doesn't keep it.
-					players [i].SetActive (true);
+					playerBackgrounds [i].SetActive (true);
 
 					// Set player slot to default background.
-					allPlayers[i].GetComponent<UISprite> ().atlas = GUIAtlas.Value.GetComponent<UIAtlas>();
-					allPlayers[i].GetComponent<UISprite> ().spriteName = "PlayerLarge";
+					playerIcons[i].GetComponent<UISprite> ().atlas = GUIAtlas.Value.GetComponent<UIAtlas>();
+					playerIcons[i].GetComponent<UISprite> ().spriteName = "PlayerLarge";
 
 					// Update data.
 					playerObject = proxy.arrayList [i] as GameObject;
@@ -181,7 +181,7 @@ namespace HutongGames.PlayMaker.Actions
 					Color col = playerData.PlayerCol;
 					// Halfway to white: pure red (1,0,0) becomes (1,0.5,0.5).
 					Color colTint = Color.Lerp (Color.white, col, 0.5f);
-					players [i].GetComponent<UISprite> ().color = colTint;
+					playerBackgrounds [i].GetComponent<UISprite> ().color = colTint;
 
 					alive = playerData.Alive;
 
@@ -251,19 +251,19 @@ namespace HutongGames.PlayMaker.Actions
 					// named after the player object is shown.
 					if(playerData.GotPicture)
 					{
-						players[i].SetActive(false);
-						allPlayers[i].GetComponent<UISprite> ().atlas = playerAtlas.Value.GetComponent<UIAtlas>();
-						allPlayers[i].GetComponent<UISprite> ().spriteName = playerObject.name;
+						playerBackgrounds[i].SetActive(false);
+						playerIcons[i].GetComponent<UISprite> ().atlas = playerAtlas.Value.GetComponent<UIAtlas>();
+						playerIcons[i].GetComponent<UISprite> ().spriteName = playerObject.name;
 					}
 				}
 				else 
 				{	// Deactivate players outside of the range.
-					allPlayers[i].SetActive (false);
+					playerIcons[i].SetActive (false);
 				}
 			}
 
 			// 96 per slot, 16 between slots, 84 of padding: 3 players give 288 + 32 + 84 = 404.
-			int height = playerNumber * 96 + (playerNumber - 1) * 16 + 84;
+			int height = playerCount * 96 + (playerCount - 1) * 16 + 84;
 			sliderBackground.GetComponent<UISprite> ().height = height;
 		}
 
