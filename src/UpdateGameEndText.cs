@@ -72,7 +72,6 @@ namespace HutongGames.PlayMaker.Actions
 			GameObject photo = null;
 			GameObject smart = null;
 			string photoName = null;
-			string smartPhotoName = null;
 
 			PlayerData thisPlayerData = playerObject.Value.GetComponent<PlayerData>();
 
@@ -84,7 +83,7 @@ namespace HutongGames.PlayMaker.Actions
 			int n = 0;
 			// Index 0 of the list is treated as the leader. The tie listings below print entries 0
 			// to tieNum-1, so the code relies on tied players sitting at the front of the list.
-			int winCount = proxy.arrayList.Count;
+			int playerCount = proxy.arrayList.Count;
 
 			GameObject initialPlayer = proxy.arrayList[0] as GameObject;
 			PlayerData leaderPlayerData = initialPlayer.GetComponent<PlayerData>();
@@ -115,7 +114,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					case "Last":
 						// Every other living player counts as a tie with the leader.
-						for(n = 1;n < winCount;n++)
+						for(n = 1;n < playerCount;n++)
 						{
 							checkerPlayer = proxy.arrayList[n] as GameObject;
 							if(checkerPlayer.GetComponent<PlayerData>().Alive)
@@ -126,7 +125,7 @@ namespace HutongGames.PlayMaker.Actions
 					break;
 
 					case "Longest":
-						for(n = 1;n < winCount;n++)
+						for(n = 1;n < playerCount;n++)
 						{
 							checkerPlayer2 = proxy.arrayList[n] as GameObject;
 							// Lengths are rounded to whole units before they are compared, the
@@ -142,7 +141,7 @@ namespace HutongGames.PlayMaker.Actions
 					break;
 
 					case "Most":
-						for(n = 1;n < winCount;n++)
+						for(n = 1;n < playerCount;n++)
 						{
 							checkerPlayer = proxy.arrayList[n] as GameObject;
 							if(checkerPlayer.GetComponent<PlayerData>().Loops == leaderPlayerData.Loops)
@@ -246,7 +245,7 @@ namespace HutongGames.PlayMaker.Actions
 			// stay balanced.
 			StringBuilder outputString = new StringBuilder("[666666]");
 
-			bool inputCheck = false;
+			bool isLeader = false;
 			
 			switch(gameMode.Value)
 			{
@@ -343,8 +342,7 @@ namespace HutongGames.PlayMaker.Actions
 						// The photo sprite is looked up by the player object's name, so the atlas
 						// needs a sprite with that name.
 						photoName = playerObject.Value.name;
-						smartPhotoName = photoName;
-						photo.GetComponent<UISprite>().spriteName = smartPhotoName;
+						photo.GetComponent<UISprite>().spriteName = photoName;
 					}
 					
 					else
@@ -526,7 +524,7 @@ namespace HutongGames.PlayMaker.Actions
 					
 					// The viewer is the winner only when their object is list entry 0. This
 					// switches the text to the "you win" wording and the localized "Playa" name.
-					inputCheck = (initialPlayer == playerObject.Value);
+					isLeader = (initialPlayer == playerObject.Value);
 					icon.SetActive (true);
 					photo.SetActive (false);
 					multi.SetActive (true);
@@ -541,7 +539,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append("[-]");
 					}
 					
-					else if(inputCheck == true)
+					else if(isLeader == true)
 					{
 						outputString.Append(ScriptLocalization.Get ("Online_You_Win"));
 						outputString.Append("[-]");
@@ -570,7 +568,7 @@ namespace HutongGames.PlayMaker.Actions
 					
 					if(winCondition.Value == "Last")
 					{
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							// The localized message contains the placeholder XXXXXX, which is
 							// replaced with the leader's hex colour.
@@ -597,7 +595,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append(ColorToHex(leaderColor));
 						outputString.Append("]");
 
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							outputString.Append (ScriptLocalization.Get ("Playa"));
 						}
@@ -647,7 +645,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append(ColorToHex(leaderColor));
 						outputString.Append("]");
 
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							outputString.Append (ScriptLocalization.Get ("Playa"));
 						}
@@ -760,7 +758,7 @@ namespace HutongGames.PlayMaker.Actions
 				
 				case "Native TBM":
 					
-					inputCheck = (initialPlayer == playerObject.Value);
+					isLeader = (initialPlayer == playerObject.Value);
 					icon.SetActive (true);
 					photo.SetActive (false);
 					multi.SetActive (true);
@@ -773,7 +771,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append("[-]");
 					}
 					
-					else if(inputCheck == true)
+					else if(isLeader == true)
 					{
 						outputString.Append(ScriptLocalization.Get ("Online_You_Win"));
 						outputString.Append("[-]");
@@ -802,7 +800,7 @@ namespace HutongGames.PlayMaker.Actions
 					
 					if(winCondition.Value == "Last")
 					{
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							outputString.Append (ScriptLocalization.Get ("Online_You_Win_Msg").Replace("XXXXXX",ColorToHex(leaderColor)));
 						}
@@ -827,7 +825,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append(ColorToHex(leaderColor));
 						outputString.Append("]");
 						
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							outputString.Append (ScriptLocalization.Get ("Playa"));
 						}
@@ -875,7 +873,7 @@ namespace HutongGames.PlayMaker.Actions
 						outputString.Append(ColorToHex(leaderColor));
 						outputString.Append("]");
 						
-						if(inputCheck == true)
+						if(isLeader == true)
 						{
 							outputString.Append (ScriptLocalization.Get ("Playa"));
 						}
