@@ -598,8 +598,8 @@ namespace HutongGames.PlayMaker.Actions
 					tile = "DragonTile";
 				}
 				int loc = base64.decodeQuick(process[3+gamePlayers].Substring(ACount+1,1));
-				Vector3 Offset = Vector3.zero;
-				Vector3 DTileOffset = Vector3.zero;
+				Vector3 tilePosition = Vector3.zero;
+				Vector3 tileOrientation = Vector3.zero;
 				Vector3 DA = new Vector3(16.56f,2.95f,-40f);
 				Vector3 DB = new Vector3(10.16f,2.95f,-40f);
 				float dtileGap = 0.15f;
@@ -619,8 +619,8 @@ namespace HutongGames.PlayMaker.Actions
 						dtiley = DB.y - ((count-18)*dtileGap);
 						dtilez = DB.z;
 					}
-					Offset = new Vector3(dtilex,dtiley,dtilez);
-					DTileOffset = new Vector3(0,-180,-180);
+					tilePosition = new Vector3(dtilex,dtiley,dtilez);
+					tileOrientation = new Vector3(0,-180,-180);
 				}
 				// Locations 9 and up map onto a 6-wide grid. Location 17 gives square 8, so column
 				// 2 and row 1: x = bEX+BOX-2*gSize and z = bEZ+BOZ+gSize.
@@ -631,13 +631,13 @@ namespace HutongGames.PlayMaker.Actions
 					float offsetX = bEX + BOX-(BX*gSize);
 					float offsetY = 0;
 					float offsetZ = bEZ + BOZ+(BZ*gSize);
-					Offset = new Vector3(offsetX,offsetY,offsetZ);
+					tilePosition = new Vector3(offsetX,offsetY,offsetZ);
 					// The third tile char must be a digit. It is multiplied by 90 degrees of
 					// rotation, and a non-digit throws.
-					DTileOffset = DTileOffset = new Vector3(0,System.Convert.ToSingle(process[3+gamePlayers].Substring(ACount+2,1))*90,0);
+					tileOrientation = new Vector3(0,System.Convert.ToSingle(process[3+gamePlayers].Substring(ACount+2,1))*90,0);
 					dCount2++;
 				}
-				request.gameTiles.Add(new requestBank.tile(tile,Offset,DTileOffset,loc));
+				request.gameTiles.Add(new requestBank.tile(tile,tilePosition,tileOrientation,loc));
 				count++;
 			}//End
 			
@@ -757,13 +757,13 @@ namespace HutongGames.PlayMaker.Actions
 			});
 			//SORT TURNS IN SEPARATE LIST.
 			GIPList.Clear ();
-			int myPID = 0;
+			int nextPlayer = 0;
 			string whoseTurn = string.Empty;
 			count = 0;
 
 			while(count < reqList.Count)
 			{
-				myPID = reqList[count].nextPlayer;
+				nextPlayer = reqList[count].nextPlayer;
 				// Ended games count as this player's turn, so they always stay in the main list.
 				if(reqList[count].ended)
 				{
@@ -771,7 +771,7 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else{
 					// nextPlayer must be a valid index into gamePlayerIDs.
-					whoseTurn = reqList[count].gamePlayerIDs[myPID];
+					whoseTurn = reqList[count].gamePlayerIDs[nextPlayer];
 				}
 				// Only running games that are not just blown and wait on another player move to
 				// GIPs.
@@ -820,13 +820,13 @@ namespace HutongGames.PlayMaker.Actions
 						rbCode.localRequests.Clear();
 						while(count < count2)
 						{
-							string re = reader.Read<string>();
-							string bd = reader.Read<string>();
-							string fi = reader.Read<string>();
-							string fn = reader.Read<string>();
-							string me = reader.Read<string>();
-							string da = reader.Read<string>();
-							requestBank.request lRequest = new requestBank.request(re,bd,fi,fn,me,da);
+							string requestID = reader.Read<string>();
+							string creationTime = reader.Read<string>();
+							string senderID = reader.Read<string>();
+							string senderName = reader.Read<string>();
+							string message = reader.Read<string>();
+							string data = reader.Read<string>();
+							requestBank.request lRequest = new requestBank.request(requestID,creationTime,senderID,senderName,message,data);
 							lRequest = buildGameData(lRequest);
 							rbCode.localRequests.Add(lRequest);
 							count++;
