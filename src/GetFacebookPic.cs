@@ -13,9 +13,9 @@ namespace HutongGames.PlayMaker.Actions
 		[RequiredField]
 		public FsmString userID;
 		[UIHint(UIHint.Description)]public string url = "Require user ID";
-		string s1 = "https";
-		string s2 = "://graph.facebook.com/";
-		string s3 = "/picture?type=square&height=200&width=200";
+		string scheme = "https";
+		string graphHost = "://graph.facebook.com/";
+		string picturePath = "/picture?type=square&height=200&width=200";
 
 		/// /[ID]/picture?height=200&type=square&width=200
 
@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 			// The ID goes between the Graph host and the picture path.
-			url = s1+ s2 + userID.Value + s3; 
+			url = scheme+ graphHost + userID.Value + picturePath; 
 
 			if (string.IsNullOrEmpty (url)) {
 				Finish ();
