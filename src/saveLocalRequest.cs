@@ -70,14 +70,14 @@ namespace HutongGames.PlayMaker.Actions
 			
 			
 			// UTC, 14 digits, the same layout getGameAge parses back.
-			string datt = DateTime.UtcNow.ToString("yyyyMMddHHmmss");
+			string creationTime = DateTime.UtcNow.ToString("yyyyMMddHHmmss");
 			// The number is the first one no local game uses, zero-padded to three digits: with
 			// Fake000 to Fake003 kept the new ID is "Fake004". The "Fake" prefix is what
 			// detectLocalGame tests.
 			int free = 0;
 			while (rB.localRequests.Exists(r => r.requestID == "Fake" + free.ToString("000"))) free++;
-			string idd = "Fake" + free.ToString("000");
-			requestBank.request tempRequest = new requestBank.request(idd,datt,myID.Value, myName.Value,"This is not real!", gameData.Value);
+			string requestID = "Fake" + free.ToString("000");
+			requestBank.request tempRequest = new requestBank.request(requestID,creationTime,myID.Value, myName.Value,"This is not real!", gameData.Value);
 			// The game ID is the data's first field, as GetFacebookAppRequests reads it.
 			tempRequest.gameID = gameData.Value.Split(',')[0];
 			
