@@ -83,15 +83,15 @@ namespace HutongGames.PlayMaker.Actions
                     writer.Write<string>(WinCondition.Value);
                     writer.Write<int>(NumberOfPlayers.Value);
 
-                    GameObject deaveloper = TileDealer.Value;
-                    PlayMakerFSM devfsm = ActionHelpers.GetGameObjectFsm(deaveloper, "Tile Dealer");
+                    GameObject tiledealer = TileDealer.Value;
+                    PlayMakerFSM dealerfsm = ActionHelpers.GetGameObjectFsm(tiledealer, "Tile Dealer");
                     // Only the current player's name is stored. LoadGame restores the reference by
                     // matching this name against the "Player N" names it assigns, so the name must
                     // follow that pattern.
-                    writer.Write<string>(devfsm.FsmVariables.GetFsmGameObject("Current Player").Value.name);
-                    writer.Write<int>(devfsm.FsmVariables.GetFsmInt("Next Tile Index").Value);
-                    writer.Write<int>(devfsm.FsmVariables.GetFsmInt("Players Left").Value);
-                    writer.Write<int>(devfsm.FsmVariables.GetFsmInt("Dead Player Count").Value);
+                    writer.Write<string>(dealerfsm.FsmVariables.GetFsmGameObject("Current Player").Value.name);
+                    writer.Write<int>(dealerfsm.FsmVariables.GetFsmInt("Next Tile Index").Value);
+                    writer.Write<int>(dealerfsm.FsmVariables.GetFsmInt("Players Left").Value);
+                    writer.Write<int>(dealerfsm.FsmVariables.GetFsmInt("Dead Player Count").Value);
 
                     GameObject gamemanager = GameManager.Value;
                     PlayMakerFSM gamefsm = ActionHelpers.GetGameObjectFsm(gamemanager, "Game Manager");
@@ -350,12 +350,12 @@ namespace HutongGames.PlayMaker.Actions
                     // their bound.
                     NumberOfPlayers.Value = reader.Read<int>();
 
-					GameObject deaveloper = TileDealer.Value;
-					PlayMakerFSM devfsm = ActionHelpers.GetGameObjectFsm(deaveloper, "Tile Dealer");
+					GameObject tiledealer = TileDealer.Value;
+					PlayMakerFSM dealerfsm = ActionHelpers.GetGameObjectFsm(tiledealer, "Tile Dealer");
 					string playername = reader.Read<string>();
-					devfsm.FsmVariables.GetFsmInt("Next Tile Index").Value = reader.Read<int>();
-					devfsm.FsmVariables.GetFsmInt("Players Left").Value = reader.Read<int>();
-					devfsm.FsmVariables.GetFsmInt("Dead Player Count").Value = reader.Read<int>();
+					dealerfsm.FsmVariables.GetFsmInt("Next Tile Index").Value = reader.Read<int>();
+					dealerfsm.FsmVariables.GetFsmInt("Players Left").Value = reader.Read<int>();
+					dealerfsm.FsmVariables.GetFsmInt("Dead Player Count").Value = reader.Read<int>();
 		
 					GameObject gamemanager = GameManager.Value;
 					PlayMakerFSM gamefsm = ActionHelpers.GetGameObjectFsm(gamemanager, "Game Manager");
@@ -415,7 +415,7 @@ namespace HutongGames.PlayMaker.Actions
 
 						if(playerChild.gameObject.name == playername)
 						{
-							devfsm.FsmVariables.GetFsmGameObject("Current Player").Value = playerChild.gameObject;
+							dealerfsm.FsmVariables.GetFsmGameObject("Current Player").Value = playerChild.gameObject;
 						}
 
 						proxy.arrayList.Add(playerChild.gameObject);
