@@ -216,8 +216,6 @@ namespace HutongGames.PlayMaker.Actions
 			
 			string postParams = arrayParams.ToString();
 			
-			string value1 = gameID.Value;
-			
 			StringBuilder url = new StringBuilder("https://studio.example/push/tsuro9.php?");
 			url.Append ("en=");
 			url.Append (EscapeParam(textEn));
@@ -238,7 +236,7 @@ namespace HutongGames.PlayMaker.Actions
 			url.Append ("&ko=");
 			url.Append (EscapeParam(textKo));
 			url.Append ("&gameID=");
-			url.Append (EscapeParam(value1));
+			url.Append (EscapeParam(gameID.Value));
 			url.Append ("&picID=");
 			url.Append (EscapeParam(playerID));
 			url.Append ("&");
