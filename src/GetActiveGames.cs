@@ -59,17 +59,17 @@ namespace HutongGames.PlayMaker.Actions
 
 			var responseObject = Json.Deserialize (response) as Dictionary<string, object>; 
 			object requests;
-			List<object> l2 = new List<object> ();
+			List<object> data = new List<object> ();
 
 
 			if (responseObject.TryGetValue ("apprequests", out requests)) {
 
-				l2 = (List<object>)((Dictionary<string, object>)requests) ["data"];
+				data = (List<object>)((Dictionary<string, object>)requests) ["data"];
 
 
 			}
 
-			return l2;
+			return data;
 
 		}
 
