@@ -85,17 +85,17 @@ namespace HutongGames.PlayMaker.Actions
 			notMyTurn.Value = !m.IsLocalPlayerTurn;
 
 
-			string providerID = "NATIVE";
-			string dataID = "VOID";
-			string gameIDe = "VOID";
-			string dateWhen = "VOID";
-			string playerID = "VOID";
+			string requestID = "NATIVE";
+			string creationTime = "VOID";
+			string senderID = "VOID";
+			string senderName = "VOID";
+			string message = "VOID";
 
 			string onlineMatchData = ntbd.gameData;
 
 
 			
-			requestBank.request newdata = new requestBank.request(providerID, dataID, gameIDe, dateWhen, playerID, onlineMatchData);
+			requestBank.request newdata = new requestBank.request(requestID, creationTime, senderID, senderName, message, onlineMatchData);
 			
 			
 			
@@ -138,7 +138,7 @@ namespace HutongGames.PlayMaker.Actions
 			// Build Start Glows
 
 			
-			Transform glowP = startParent.Value.transform;
+			Transform glowParent = startParent.Value.transform;
 
 			SetUpArrayListProxyPointer(go, "Start Points");
 			proxy.arrayList.Clear();
@@ -153,11 +153,11 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else if(!string.IsNullOrEmpty(newdata.gameStartPoints[i]))
 				{
-					GameObject tileTransform = glowP.Find(newdata.gameStartPoints[i]).gameObject;
+					GameObject startGlow = glowParent.Find(newdata.gameStartPoints[i]).gameObject;
 
-					if(tileTransform != glowP.gameObject)
+					if(startGlow != glowParent.gameObject)
 					{
-						proxy.arrayList.Add(tileTransform);
+						proxy.arrayList.Add(startGlow);
 					}
 				}
 			}
@@ -184,11 +184,11 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				else if(!string.IsNullOrEmpty(newdata.gameStones[i]))
 				{
-					GameObject tileTransform = stoneParent.Find(newdata.gameStones[i]).gameObject;
+					GameObject stone = stoneParent.Find(newdata.gameStones[i]).gameObject;
 
-					if(tileTransform != stoneParent.gameObject)
+					if(stone != stoneParent.gameObject)
 					{
-						proxy.arrayList.Add(tileTransform);
+						proxy.arrayList.Add(stone);
 					}
 				}
 			}
@@ -218,7 +218,7 @@ namespace HutongGames.PlayMaker.Actions
 			// Build CURRENT TILE
 			
 			
-			Transform placeCurrent = GameObject.Find("Tiles").transform;
+			Transform tileParent = GameObject.Find("Tiles").transform;
 			
 			// This list gets every decoded tile in parse order, so later lookups by index depend
 			// on that order.
@@ -228,7 +228,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			for(; i < newdata.gameTiles.Count; i++)
 			{
-				GameObject tilePointer = placeCurrent.transform.Find(newdata.gameTiles[i].tileName).gameObject;
+				GameObject tilePointer = tileParent.transform.Find(newdata.gameTiles[i].tileName).gameObject;
 				
 				proxy.arrayList.Add(tilePointer);
 			}
@@ -250,7 +250,7 @@ namespace HutongGames.PlayMaker.Actions
 			// must exist there as a child.
 			for(; i < newdata.gameLastTiles.Count; i++)
 			{
-				proxy.arrayList.Add(placeCurrent.transform.Find(newdata.gameLastTiles[i]).gameObject);
+				proxy.arrayList.Add(tileParent.transform.Find(newdata.gameLastTiles[i]).gameObject);
 			}
 			
 			
@@ -318,7 +318,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			float gridX = FsmVariables.GlobalVariables.FindFsmFloat("Grid Size").Value;
 			
-			int specialTilesAdded = 0;
+			int tilesOnBoard = 0;
 			
 			
 			string[] dataArray = request.data.Split(',');
@@ -435,12 +435,12 @@ namespace HutongGames.PlayMaker.Actions
 					// and "X" marks a declined slot.
 					if(dataArray[3].Substring(i, 1) != "X")
 					{
-						int sG = dataArray[3].Substring(i, 1).decodeQuick();
+						int startIndex = dataArray[3].Substring(i, 1).decodeQuick();
 					
-						if(sG > 0)
+						if(startIndex > 0)
 						{
 							// A decoded 5 gives "StartGlow05"; 0 gives null.
-							request.gameStartPoints.Add("StartGlow" + sG.ToString("00"));
+							request.gameStartPoints.Add("StartGlow" + startIndex.ToString("00"));
 						}
 						else
 						{
@@ -460,9 +460,9 @@ namespace HutongGames.PlayMaker.Actions
 					{
 						// A stone code always needs pos first, and pos is set earlier in this same
 						// pass.
-						string stoneT = dataArray[3].Substring(i + pCount, 1);
+						string stoneCode = dataArray[3].Substring(i + pCount, 1);
 
-						switch(stoneT)
+						switch(stoneCode)
 						{
 						case "0":
 							request.gameStones.Add(null);
@@ -616,85 +616,85 @@ namespace HutongGames.PlayMaker.Actions
 			// digit.
 			for(; i < 36; i++)
 			{
-				int ik = i*3;
-				string tilenamex = null;
+				int tileHolder = i*3;
+				string tileName = null;
 				
 				// The last tile, index 35, is always "DragonTile", whatever its name character
 				// holds.
 				if(i != 35)
 				{
-					tilenamex = "Tile" + dataArray[4].Substring(ik, 1).decodeQuick().ToString("00");
+					tileName = "Tile" + dataArray[4].Substring(tileHolder, 1).decodeQuick().ToString("00");
 				}
 				else
 				{
-					tilenamex = "DragonTile";
+					tileName = "DragonTile";
 				}
 
 
-				int tilerotx = dataArray[4].Substring(ik + 1, 1).decodeQuick();
+				int tilePlace = dataArray[4].Substring(tileHolder + 1, 1).decodeQuick();
 				
 				//Default Position in Holding
-				Vector3 posGridz = Vector3.zero;
-				Vector3 rotGridz = Vector3.zero;
+				Vector3 tilePosition = Vector3.zero;
+				Vector3 tileOrientation = Vector3.zero;
 				
 				
-				Vector3 start01 = new Vector3(16.56f, 2.95f, -40f);
-				Vector3 start02 = new Vector3(10.16f, 2.95f, -40f);
+				Vector3 leftDeckPos = new Vector3(16.56f, 2.95f, -40f);
+				Vector3 rightDeckPos = new Vector3(10.16f, 2.95f, -40f);
 				
-				float newNumb = 0.15f;
+				float heightIncrease = 0.15f;
 				
 				
-				float k1 = 0;
-				float k2 = 0;
-				float k3 = 0;
+				float deckX = 0;
+				float deckY = 0;
+				float deckZ = 0;
 				
 				// State 0 stacks the tile in one of two holding columns, 18 per column, each 0.15
 				// lower; tile 20 gets y = 2.95 - 2 * 0.15 = 2.65.
-				if(tilerotx == 0)
+				if(tilePlace == 0)
 				{
 					if(i < 18)
 					{
-						k1 = start01.x;
-						k2 = start01.y - (i * newNumb);
-						k3 = start01.z;
+						deckX = leftDeckPos.x;
+						deckY = leftDeckPos.y - (i * heightIncrease);
+						deckZ = leftDeckPos.z;
 					}
 					else
 					{
-						k1 = start02.x;
-						k2 = start02.y - ((i-18) * newNumb);
-						k3 = start02.z;
+						deckX = rightDeckPos.x;
+						deckY = rightDeckPos.y - ((i-18) * heightIncrease);
+						deckZ = rightDeckPos.z;
 					}
 					
-					posGridz = new Vector3(k1, k2, k3);
-					rotGridz = new Vector3(0, -180, -180);
+					tilePosition = new Vector3(deckX, deckY, deckZ);
+					tileOrientation = new Vector3(0, -180, -180);
 				}
 				
 				
 				
 				//if tile is on board
-				if(tilerotx > 8)
+				if(tilePlace > 8)
 				{
 					// States above 8 are board cells in rows of six; state 17 gives cell 8, column
 					// 2, row 1, so x = bx + ox - 2 * gridX and z = bz + oz + gridX.
-					int input = tilerotx - 9;
+					int cell = tilePlace - 9;
 					
-					int passx = input%6;
-					int passz = input/6;
+					int passx = cell%6;
+					int passz = cell/6;
 					
 					float calcx = bx + ox - (passx * gridX);
 					float calcy = 0f;
 					float calcz = bz + oz + (passz * gridX);
 					
-					posGridz = new Vector3(calcx, calcy, calcz);
+					tilePosition = new Vector3(calcx, calcy, calcz);
 					// The rotation digit is in quarter turns, so "3" gives 270 degrees about y.
-					rotGridz = new Vector3(0, Convert.ToSingle(dataArray[4].Substring(ik + 2, 1)) * 90, 0);
+					tileOrientation = new Vector3(0, Convert.ToSingle(dataArray[4].Substring(tileHolder + 2, 1)) * 90, 0);
 
 					
-					specialTilesAdded++;
+					tilesOnBoard++;
 				}
 
 
-				request.gameTiles.Add(new requestBank.tile(tilenamex, posGridz, rotGridz, tilerotx));
+				request.gameTiles.Add(new requestBank.tile(tileName, tilePosition, tileOrientation, tilePlace));
 				
 			}
 			
@@ -776,7 +776,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			// Both counts equal pCount here, so the integer division gives 1 when pCount is above
 			// zero; 10 board tiles then give 11.
-			float moveCount = request.gameStartPoints.Count/request.gamePlayerIDs.Count + specialTilesAdded;
+			float moveCount = request.gameStartPoints.Count/request.gamePlayerIDs.Count + tilesOnBoard;
 			
 			request.moveIndex = moveCount;
 			
