@@ -70,13 +70,13 @@ namespace HutongGames.PlayMaker.Actions
 			
 			NativeTurnbasedData ntbd = target.GetComponent<NativeTurnbasedData>();
 			
-			string senderID = "NATIVE";
-			string request = "VOID";
+			string requestID = "NATIVE";
+			string creationTime = "VOID";
+			string senderID = "VOID";
 			string senderName = "VOID";
-			string alias = "VOID";
-			string recieved = "VOID";
+			string message = "VOID";
 			string data = fakeData.Value;
-			requestBank.request r = new requestBank.request(senderID,request,senderName,alias,recieved,data);
+			requestBank.request r = new requestBank.request(requestID,creationTime,senderID,senderName,message,data);
 			r = buildGameData(r);
 			bank.requests.Add(r);
 			
