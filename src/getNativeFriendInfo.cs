@@ -58,13 +58,13 @@ namespace HutongGames.PlayMaker.Actions {
 		/// </summary>
 		void checkData(){
 						
-			UM_Player pb = SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.GetPlayer(friendID.Value);
+			UM_Player player = SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.GetPlayer(friendID.Value);
 
-			dataExists = pb != null;
+			dataExists = player != null;
 
 			if (dataExists) {
 
-				name.Value = pb.Name;
+				name.Value = player.Name;
 
 				Finish();
 
